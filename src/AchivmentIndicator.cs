@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members; it only serves as a marker component.
+/// </summary>
+public class AchivmentIndicator : MonoBehaviour {
+	
+}
