@@ -53,9 +53,6 @@ public class ApplicationController : MonoBehaviour
             return;
         }
         DontDestroyOnLoad(gameObject);
-        // Data upgrade runs before anything reads PlayerPrefs, so later reads see already-migrated
-        // values.
-        CheckApplicationDataUpgrade();
 
         Application.targetFrameRate = ApplicationController.TARGET_FPS;
         SetupDefaultLanguage();
@@ -106,8 +103,11 @@ public class ApplicationController : MonoBehaviour
         }
 
         appStartTime = System.DateTime.Now;
-        // The instance is published last, so GetInstance returns null until Awake has finished.
+        // GetInstance returns null until the instance is published here.
         ApplicationController.instance = this;
+        // The data upgrade reports trophy achievements through GetInstance, so it runs once the
+        // instance is published.
+        CheckApplicationDataUpgrade();
     }
 
     void Start()

@@ -12,7 +12,7 @@ public class LanguageButton : MonoBehaviour {
 		OnLanguageChanged(ApplicationController.GetInstance().CurrentLanguage);
 	}
 	
-	private void Destroy() {
+	private void OnDestroy() {
 		ApplicationController.GetInstance().LanguageChangeEvent -= OnLanguageChanged;
 	}
 	

@@ -177,4 +177,13 @@ public class StairsConstructor : MonoBehaviour {
 		SetUvSize(u_size*STAIR_WIDTH, v_size*STAIR_HEIGHT*stairsCount);
 		SetStairs();
 	}
+	
+	// Receivers of ActorBehaviour's broadcasts: the actor drops through these stairs while ignored.
+	private void StairsCollisionDisabled(GameObject actor) {
+		foreach (Collider c in GetComponentsInChildren<Collider>()) Physics.IgnoreCollision(actor.collider, c, true);
+	}
+	
+	private void StairsCollisionEnabled(GameObject actor) {
+		foreach (Collider c in GetComponentsInChildren<Collider>()) Physics.IgnoreCollision(actor.collider, c, false);
+	}
 }
