@@ -34,7 +34,8 @@ public static class Commands {
                 EngineHost.SetAxis(argument, Number(words[2]));
                 return true;
             case "show":
-                target = EngineHost.AllObjects.OrderBy(g => g.activeInHierarchy ? 0 : 1).FirstOrDefault(g => g.name == argument);
+                target = EngineHost.AllObjects.Where(g => g.name == argument)
+                    .OrderBy(g => g.activeInHierarchy ? 0 : g.transform.root.name == "Prefabs" ? 2 : 1).FirstOrDefault();
                 output.WriteLine(target == null ? "no object " + argument : Describe(target));
                 return true;
         }

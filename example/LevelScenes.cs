@@ -28,7 +28,7 @@ public static partial class Scenes {
     }
 
     private static void LayoutZombie(GameObject world) {
-        Zombie(enemyContainer, 18f, 1f);
+        Zombie(enemyContainer, 24f, 1f);
         GameObject treasure = Area<Treasure>("Treasure", world, 9f, 1f, 1f, 2f).gameObject;
         treasure.AddComponent<SpriteRenderer>();
         treasure.AddComponent<AudioSource>().clip = Clip("treasure");
@@ -36,7 +36,7 @@ public static partial class Scenes {
         bonus.points = 100;
         bonus.effectsObject = Obj("TreasureEffects", treasure);
         Tween(bonus.effectsObject, treasure, "OnEffectFinish", 0.5f).enabled = false;
-        Area<Trap>("Spikes", world, 30f, 0.25f, 2f, 0.5f).deathType = DeathType.Spikes;
+        Area<Trap>("Spikes", world, 30f, 0.25f, 1.2f, 0.5f).deathType = DeathType.Spikes;
         Closet closet = Area<Closet>("Closet", world, 2f, 1f, 1.5f, 2f);
         closet.tag = InteractiveObject.INTERACTIVE_OBJECT_TAG;
         closet.gameObject.AddComponent<Animation>().clip = new AnimationClip { name = "open", length = 0.5f };
@@ -71,7 +71,7 @@ public static partial class Scenes {
         Bear(enemyContainer, 32f, 1f);
         Slimer<SlimerEnemyBehaviour>("Slimer", enemyContainer, 15f, 1f);
         Wall("Ceiling", world, 10f, 5f, 10f, 1f);
-        MovingTrap lava = Area<MovingTrap>("Lava", world, 37f, 0.25f, 2f, 0.5f);
+        MovingTrap lava = Area<MovingTrap>("Lava", world, 37f, 0.25f, 1.2f, 0.5f);
         lava.deathType = DeathType.Lava;
         lava.moveVector = new Vector3(0.1f, 0f, 0f);
         GameObject waterfall = Obj("Waterfall", world, 25f, 3f, 2f);
@@ -84,9 +84,18 @@ public static partial class Scenes {
         }
     }
 
+    /// <summary>
+    /// The boss arena: the switches stand on two high ledges, out of the boss's reach; jump pads lead up.
+    /// The boss is on its own layer, which the player's shots do not hit: only the machine harms it.
+    /// </summary>
     private static void BuildBossFight() {
-        GameObject world = LevelBase(0f, 1f, 30f);
-        BossBehaviour boss = Walker<BossBehaviour>("Boss", enemyContainer, 20f, 2f, 1f, 4f, "root/head", "root/hands", 1f);
+        GameObject world = LevelBase(-8f, 5f, 30f);
+        Wall("LeftLedge", world, -10f, 0f, 6f, 4f);
+        Wall("RightLedge", world, 24f, 0f, 6f, 4f);
+        Area<Jumper>("LeftJumper", world, -2.5f, 0.2f, 1.5f, 0.4f);
+        Area<Jumper>("RightJumper", world, 22.5f, 0.2f, 1.5f, 0.4f);
+        BossBehaviour boss = Walker<BossBehaviour>("Boss", enemyContainer, 14f, 2f, 1f, 4f, "root/head", "root/hands", 1f);
+        boss.gameObject.layer = LAYER_BOSS;
         boss.healthPoints = 3;
         boss.head = boss.transform.Find("root/head").gameObject;
         boss.leftFootDustCastSpawn = Obj("LeftFoot", boss.gameObject, -0.5f, -2f);
@@ -102,15 +111,15 @@ public static partial class Scenes {
         rules.boss = boss;
         rules.ivan = player;
         rules.camera = cameraFollow;
-        rules.leftElectricityButton = ElectricitySwitch("LeftSwitch", world, -5f, rules, true);
+        rules.leftElectricityButton = ElectricitySwitch("LeftSwitch", world, -7f, rules, true);
         rules.rightElectricityButton = ElectricitySwitch("RightSwitch", world, 27f, rules, false);
-        rules.leftElectricityGenerator = Generator("LeftGenerator", world, -7f);
+        rules.leftElectricityGenerator = Generator("LeftGenerator", world, -9f);
         rules.rightElectricityGenerator = Generator("RightGenerator", world, 29f);
-        rules.leftLightningEmitter = Emitter("LeftEmitter", world, 0f);
-        rules.rightLightningEmitter = Emitter("RightEmitter", world, 24f);
-        rules.boltForLeft = Bolt("LeftBolt", world, -7f, boss.head);
+        rules.leftLightningEmitter = Emitter("LeftEmitter", world, 8f);
+        rules.rightLightningEmitter = Emitter("RightEmitter", world, 16f);
+        rules.boltForLeft = Bolt("LeftBolt", world, -9f, boss.head);
         rules.boltForRight = Bolt("RightBolt", world, 29f, boss.head);
-        rules.randomBoltTargets = new[] { Obj("BoltTarget1", world, 5f, 0f), Obj("BoltTarget2", world, 12f, 0f), Obj("BoltTarget3", world, 22f, 0f) };
+        rules.randomBoltTargets = new[] { Obj("BoltTarget1", world, 5f, 0f), Obj("BoltTarget2", world, 12f, 0f), Obj("BoltTarget3", world, 20f, 0f) };
 
         GameObject lamp = Obj("DangerLamp", world, 12f, 8f);
         Animator lampAnimator = lamp.AddComponent<Animator>();
@@ -129,7 +138,7 @@ public static partial class Scenes {
     }
 
     private static ElectricityButton ElectricitySwitch(string name, GameObject world, float x, BossFightRules rules, bool left) {
-        ElectricityButton button = Area<ElectricityButton>(name, world, x, 1f, 1.5f, 2f);
+        ElectricityButton button = Area<ElectricityButton>(name, world, x, 5f, 1.5f, 2f);
         button.tag = InteractiveObject.INTERACTIVE_OBJECT_TAG;
         button.rules = rules;
         button.left = left;
@@ -138,19 +147,19 @@ public static partial class Scenes {
     }
 
     private static ElectricityGenerator Generator(string name, GameObject world, float x) {
-        ElectricityGenerator generator = Obj(name, world, x, 3f).AddComponent<ElectricityGenerator>();
+        ElectricityGenerator generator = Obj(name, world, x, 7f).AddComponent<ElectricityGenerator>();
         generator.animator = SwitchAnimator(generator.gameObject);
         return generator;
     }
 
     private static LightningEmitter Emitter(string name, GameObject world, float x) {
-        LightningEmitter emitter = Obj(name, world, x, 8f).AddComponent<LightningEmitter>();
+        LightningEmitter emitter = Obj(name, world, x, 9f).AddComponent<LightningEmitter>();
         emitter.direction = Vector3.down;
         return emitter;
     }
 
     private static LightningBolt Bolt(string name, GameObject world, float x, GameObject target) {
-        LightningBolt bolt = Obj(name, world, x, 6f).AddComponent<LightningBolt>();
+        LightningBolt bolt = Obj(name, world, x, 7f).AddComponent<LightningBolt>();
         LineRenderer line = bolt.gameObject.AddComponent<LineRenderer>();
         line.SetVertexCount(11);
         line.enabled = false;
@@ -223,6 +232,7 @@ public static partial class Scenes {
     private static T Player<T>(string name, float x, float y, string headPath, string handsPath) where T : PlayerBehaviour {
         GameObject go = Character(name, null, x, y, LAYER_PLAYER, 0.4f, 2f);
         go.tag = "Player";
+        go.transform.localEulerAngles = new Vector3(0f, 90f, 0f);
         Animator animator = WalkerAnimator(go, 0.5f);
         animator.DeclareBool("toReloading", "base.reloading");
         animator.DeclareBool("toRopeSlide", "base.slide");
@@ -244,6 +254,7 @@ public static partial class Scenes {
 
     private static T Walker<T>(string name, GameObject parent, float x, float y, float radius, float height, string headPath, string handsPath, float attackLength) where T : WalkerEnemyBehaviour {
         GameObject go = Character(name, parent, x, y, LAYER_ENEMY, radius, height);
+        go.transform.localEulerAngles = new Vector3(0f, 270f, 0f);
         WalkerAnimator(go, attackLength);
         Body(go, headPath, handsPath);
         return go.AddComponent<T>();
@@ -262,6 +273,7 @@ public static partial class Scenes {
         fiend.healthPoints = 2;
         fiend.castSpawn = Obj("CastSpawn", fiend.gameObject, 0f, 0f, 0.6f);
         fiend.fireballCastSound = Clip("fireball_cast");
+        fiend.gameObject.AddComponent<AudioSource>();
         return fiend;
     }
 

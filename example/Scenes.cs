@@ -12,6 +12,10 @@ public static partial class Scenes {
     public const int LAYER_STAIRS = 9;
     public const int LAYER_ENEMY = 10;
     public const int LAYER_PLAYER = 11;
+    public const int LAYER_DEAD = 13;
+    public const int LAYER_BOSS = 14;
+    public const int LAYER_DEAD_BEAR = 16;
+    public const int LAYER_FLYING = 18;
     public const int LAYER_STATIC = 20;
 
     private static GameObject prefabs;
@@ -26,6 +30,15 @@ public static partial class Scenes {
         EngineHost.RegisterScene(9, () => BuildSurvival(9));
         EngineHost.RegisterScene(10, () => BuildSurvival(10));
         EngineHost.RegisterScene(11, BuildTestRigs);
+        // The project's layer collision matrix: dead bodies (13 walkers, 16 bears) and jumping slimers (18) pass
+        // through the characters.
+        foreach (int dead in new[] { LAYER_DEAD, LAYER_DEAD_BEAR }) {
+            foreach (int other in new[] { LAYER_ENEMY, LAYER_PLAYER, LAYER_DEAD, LAYER_BOSS, LAYER_DEAD_BEAR, LAYER_FLYING }) {
+                Physics.IgnoreLayerCollision(dead, other);
+            }
+        }
+        Physics.IgnoreLayerCollision(LAYER_FLYING, LAYER_ENEMY);
+        Physics.IgnoreLayerCollision(LAYER_FLYING, LAYER_PLAYER);
     }
 
     /// <summary>
@@ -42,7 +55,7 @@ public static partial class Scenes {
     public static GameObject Obj(string name, GameObject parent = null, float x = 0, float y = 0, float z = 0) {
         GameObject go = new GameObject(name);
         if (parent != null) {
-            go.transform.parent = parent.transform;
+            go.transform.SetParent(parent.transform, false);
         }
         go.transform.localPosition = new Vector3(x, y, z);
         return go;
@@ -111,7 +124,7 @@ public static partial class Scenes {
     }
 
     public static AudioClip Clip(string name) {
-        return new AudioClip { name = name };
+        return new AudioClip { name = name, length = 1f };
     }
 
     public static Texture2D Texture(string name) {

@@ -144,7 +144,20 @@ namespace UnityEngine
             return i < j ? ((long)i << 32) | (uint)j : ((long)j << 32) | (uint)i;
         }
 
-        internal static bool Ignored(Collider a, Collider b) { return ignored.Contains(Key(a, b)); }
+        static readonly HashSet<int> ignoredLayers = new HashSet<int>();
+
+        internal static bool Ignored(Collider a, Collider b)
+        {
+            return ignored.Contains(Key(a, b)) || ignoredLayers.Contains(LayerKey(a.gameObject.layer, b.gameObject.layer));
+        }
+
+        static int LayerKey(int a, int b) { return a < b ? a * 32 + b : b * 32 + a; }
+
+        /// <summary>Host side: the project's layer collision matrix.</summary>
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            if (ignore) ignoredLayers.Add(LayerKey(layer1, layer2)); else ignoredLayers.Remove(LayerKey(layer1, layer2));
+        }
 
         public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true)
         {
@@ -264,6 +277,7 @@ namespace UnityEngine
         internal static void ResetForHost()
         {
             ignored.Clear();
+            ignoredLayers.Clear();
             touching.Clear();
         }
     }
