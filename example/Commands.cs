@@ -18,7 +18,8 @@ public static class Commands {
         if (words.Length == 0) {
             return true;
         }
-        string argument = words.Length > 1 ? words[1] : "";
+        bool valued = words[0] == "drag" || words[0] == "axis";
+        string argument = string.Join(" ", words.Skip(1).Take(words.Length - (valued ? 2 : 1)));
         GameObject target;
         switch (words[0]) {
             case "quit":
@@ -31,7 +32,7 @@ public static class Commands {
                 EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), argument));
                 return true;
             case "axis":
-                EngineHost.SetAxis(argument, Number(words[2]));
+                EngineHost.SetAxis(argument, Number(words[words.Length - 1]));
                 return true;
             case "show":
                 target = EngineHost.AllObjects.Where(g => g.name == argument)
@@ -57,7 +58,7 @@ public static class Commands {
                 target.SendMessage("OnPress", words[0] == "press", SendMessageOptions.DontRequireReceiver);
                 break;
             case "drag":
-                target.GetComponent<UIScrollBar>().scrollValue = Number(words[2]);
+                target.GetComponent<UIScrollBar>().scrollValue = Number(words[words.Length - 1]);
                 target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
                 break;
             default:

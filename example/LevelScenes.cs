@@ -96,6 +96,9 @@ public static partial class Scenes {
         Area<Jumper>("RightJumper", world, 22.5f, 0.2f, 1.5f, 0.4f);
         BossBehaviour boss = Walker<BossBehaviour>("Boss", enemyContainer, 14f, 2f, 1f, 4f, "root/head", "root/hands", 1f);
         boss.gameObject.layer = LAYER_BOSS;
+        BoxCollider touch = boss.gameObject.AddComponent<BoxCollider>();
+        touch.isTrigger = true;
+        touch.size = new Vector3(2f, 4f, 2f);
         boss.healthPoints = 3;
         boss.head = boss.transform.Find("root/head").gameObject;
         boss.leftFootDustCastSpawn = Obj("LeftFoot", boss.gameObject, -0.5f, -2f);
