@@ -59,7 +59,8 @@ public static partial class Scenes {
         fragile.platform = Wall("FragilePlatformBody", world, 28.5f, 2f, 3f, 1f);
         fragile.OnDestroy = new UnityEngine.Events.UnityEvent();
         Wall("DisappearingFloor", world, 35f, 2f, 2f, 0.5f).AddComponent<DisappearingFloor>();
-        GameObject crate = Wall("Crate", world, 7f, 0f, 1f, 1f, LAYER_STATIC);
+        // A root object: the player's shot messages the root of whatever non-enemy it hits.
+        GameObject crate = Wall("Crate", null, 7f, 0f, 1f, 1f, LAYER_STATIC);
         crate.AddComponent<StaticObjectBehaviour>();
         SpeechArea speech = Area<SpeechArea>("SpeechPoster", world, 3f, 1f, 2f, 2f);
         speech.tag = InteractiveObject.INTERACTIVE_OBJECT_TAG;

@@ -1,0 +1,358 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Helpers of the level tests: the player's taps and runs, what the HUD and the social platform show.
+/// </summary>
+public abstract class LevelTest : GameTest {
+
+    /// <summary>The enemies wander at random: the same walk every run.</summary>
+    protected LevelTest() {
+        Random.seed = 1;
+    }
+
+    protected static void Run(float seconds) {
+        EngineHost.Run(seconds);
+    }
+
+    protected void Tap(string button) {
+        Do("press " + button);
+        Do("run 0.05");
+        Do("release " + button);
+    }
+
+    /// <summary>Keeps the frames going until done (or the seconds went by).</summary>
+    protected static void RunUntil(System.Func<bool> done, float seconds = 10f) {
+        for (int frame = 0; frame < seconds * 60 && !done(); frame++) {
+            EngineHost.Step(1f / 60f);
+        }
+    }
+
+    protected static void RunTo(float x) {
+        RunUntil(() => Find("Player").transform.position.x >= x);
+    }
+
+    protected static void Put(string name, float x, float y) {
+        Find(name).transform.position = new Vector3(x, y, 0f);
+    }
+
+    protected static string Text(string name) {
+        GameObject go = Find(name);
+        return go.GetComponent<UILabel>() != null ? go.GetComponent<UILabel>().text : go.GetComponent<TextMesh>().text;
+    }
+
+    /// <summary>Shown objects first, then hidden scene objects, prefabs last (their clones keep the children's names).</summary>
+    protected static new GameObject Find(string name) {
+        return EngineHost.AllObjects.Where(g => g.name == name)
+            .OrderBy(g => g.activeInHierarchy ? 0 : g.transform.root.name == "Prefabs" ? 2 : 1).FirstOrDefault();
+    }
+
+    protected static bool Shown(string name) {
+        return Find(name) != null && Find(name).activeInHierarchy;
+    }
+
+    /// <summary>The HUD's full shells.</summary>
+    protected static int Shells() {
+        return EngineHost.AllObjects.Count(g => g.name == "Patron(Clone)" && g.GetComponent<UISprite>().color == Color.white);
+    }
+
+    protected static long Best(string board) {
+        long best = -1;
+        Social.LoadScores(board, scores => best = scores.Length > 0 ? scores[0].value : -1);
+        return best;
+    }
+
+    protected static List<string> Completed() {
+        var ids = new List<string>();
+        Social.LoadAchievements(all => ids.AddRange(all.Where(a => a.completed).Select(a => a.id)));
+        return ids;
+    }
+}
+
+/// <summary>
+/// J10, J11, J13, J14, J16, J17: the level scenes played through the HUD.
+/// </summary>
+public class LevelJobTests : LevelTest {
+
+    [Fact]
+    public void GameFlowStartsPausesResumesRestartsDiesAndGoesHome() {
+        Load(1);
+        Assert.True(Shown("HUD"));
+        Assert.False(Shown("PauseContainer"));
+        AudioSource music = GameObject.Find("MusicController").audio;
+        Assert.Equal("ingame", music.clip.name);
+        Assert.True(music.isPlaying);
+        Assert.Equal("0", Text("Score"));
+        Assert.Equal(5, Shells());
+
+        Do("click PauseButton");
+        Assert.True(Shown("PauseContainer"));
+        Assert.False(Shown("HUD"));
+        Assert.Equal(0f, Time.timeScale);
+        Do("click PauseResume");
+        Assert.True(Shown("HUD"));
+        Assert.Equal(1f, Time.timeScale);
+
+        Do("click PauseButton");
+        string restart = Show(() => {
+            Do("click PauseRestart");
+            Do("run 0.05");
+        });
+        Assert.Contains("[Ads] interstitial shown", restart);
+        Assert.True(Shown("HUD"));
+        Assert.Equal(1f, Time.timeScale);
+
+        // The player walks to the zombie, which kills him: the death menu answers once its tween is over.
+        Do("press RightButton");
+        RunTo(3f);
+        Tap("JumpButton");
+        RunUntil(() => Shown("DeathContainer"));
+        Assert.True(Shown("DeathContainer"));
+        Assert.Equal("death_zombie_melee", Find("DeathImage").GetComponent<UISprite>().spriteName);
+        Assert.Contains("does not respond yet", Do("click DeathHome"));
+        Do("run 0.6");
+        Do("click DeathHome");
+        Assert.True(Shown("LoadingPlaceholder"));
+        Do("run 0.05");
+        Assert.Equal(0, Application.loadedLevel);
+        NoErrors();
+    }
+
+    [Fact]
+    public void PlayerMovesOpensJumpsDropsThroughStairsLooksShootsReloadsAndTalksWhenIdle() {
+        Load(1);
+        GameObject player = Find("Player");
+        Do("press RightButton");
+        Run(0.3f);
+        Assert.True(player.transform.position.x > 1f);
+        Assert.Equal("base.run", player.GetComponent<Animator>().CurrentStateName);
+        Tap("InteractButton");
+        Assert.True(Find("Closet").animation.isPlaying);
+        RunTo(3f);
+        Tap("JumpButton");
+        Run(0.2f);
+        Assert.True(player.transform.position.y > 2f);
+        RunTo(5.5f);
+        Do("release RightButton");
+        Run(0.3f);
+        Assert.Equal(2.2f, player.transform.position.y, 1);
+        Do("press FallButton");
+        Run(0.5f);
+        Do("release FallButton");
+        Assert.Equal(1f, player.transform.position.y, 1);
+
+        Transform hands = player.transform.Find("body/root/hands");
+        Do("press UpButton");
+        Do("run 0.05");
+        Assert.Equal(340f, hands.localEulerAngles.x, 1);
+        Do("release UpButton");
+        Do("press DownButton");
+        Do("run 0.05");
+        Assert.Equal(25f, hands.localEulerAngles.x, 1);
+        Do("release DownButton");
+
+        float x = player.transform.position.x;
+        string shot = Show(() => Tap("FireButton"));
+        Assert.Contains("Zombie harmed", shot);
+        Assert.True(player.transform.position.x < x);
+        Assert.Equal("shot", player.audio.lastOneShot.name);
+        Assert.Equal(4, Shells());
+        Run(1.5f);
+        Assert.Equal(5, Shells());
+
+        Run(0.6f);
+        string kill = Show(() => Tap("FireButton"));
+        Assert.Contains("Zombie death", kill);
+        Assert.False(Find("SpeechBubble").activeSelf);
+        Run(8.1f);
+        Assert.True(Find("SpeechBubble").activeSelf);
+        string[] idle = { "idle_1", "idle_2", "idle_3" };
+        Assert.Contains(Text("SpeechBubble"), idle.Select(key => Localization.instance.Get(key)));
+        NoErrors();
+    }
+
+    [Fact]
+    public void StoryLevelScoresItsTimeDoubledByTheBonusGainsTheTrophyAndOpensTheNextLevel() {
+        Load(1);
+        Do("press RightButton");
+        RunTo(3f);
+        Tap("JumpButton");
+        RunTo(12f);
+        Assert.Null(Find("Treasure"));
+        Do("release RightButton");
+        Do("press FireButton");
+        RunUntil(() => Find("Zombie").GetComponent<ZombieBehaviour>().IsDead());
+        Do("release FireButton");
+        Do("press RightButton");
+        RunTo(28.6f);
+        Tap("JumpButton");
+        string win = Show(() => RunUntil(() => Shown("WinContainer")));
+
+        int score = 2 * (10000 - (int)System.Math.Round(Time.time * 10f));
+        Assert.Equal(score.ToString(), Text("WinScore"));
+        Assert.Equal("bonus_vodka", Find("WinBonusIcon").GetComponent<UISprite>().spriteName);
+        Assert.Equal(score, Best("LEADERBOARD_ID_LEVEL_1"));
+        Assert.Contains("ACHIEVEMENT_ID_TROPHY_1", Completed());
+        Assert.Contains("ACHIEVEMENT_ID_TROPHY_1", PlayerPrefs.GetString("trophies"));
+        Assert.True(ApplicationController.instance.IsLevelOpen(2));
+        Assert.Contains("Level 1 Passing Time", win);
+        Assert.Equal("victory", GameObject.Find("MusicController").audio.clip.name);
+
+        Do("click WinNext");
+        Assert.True(Shown("LoadingPlaceholder"));
+        Do("run 0.05");
+        Assert.Equal(2, Application.loadedLevel);
+        NoErrors();
+    }
+
+    [Fact]
+    public void SurvivalScoresKillsAndTimeRaisesTheKillsNumberAndShowsTheFiguresOnDeath() {
+        Load(9);
+        Do("press RightButton");
+        RunTo(5f);
+        Do("release RightButton");
+        Do("press FireButton");
+        string kill = Show(() => RunUntil(() => Shown("RisingNumber(Clone)")));
+        Do("release FireButton");
+        Assert.Contains("Killed Zombie On Level 9", kill);
+        Assert.Equal("100", Text("RisingNumber(Clone)"));
+        Assert.Equal("100", Text("Score"));
+        float y = Find("RisingNumber(Clone)").transform.position.y;
+        Run(1f);
+        Assert.Equal(y + 0.2f, Find("RisingNumber(Clone)").transform.position.y, 1);
+        Run(1.1f);
+        Assert.False(Shown("RisingNumber(Clone)"));
+
+        RunUntil(() => Shown("DeathContainer"), 30f);
+        Assert.True(Shown("DeathContainer"));
+        int score = 100 + (int)(Time.time / 5f) * 50;
+        Assert.Equal(score.ToString(), Text("Score"));
+        Assert.Equal(score.ToString(), Text("DeathScore"));
+        Assert.Equal("1", Text("DeathKills"));
+        Assert.InRange(Time.time - int.Parse(Text("DeathTime").Substring(3)), 0f, 1.02f);
+        Assert.Equal(score, Best("LEADERBOARD_ID_SURVIVAL_1"));
+        NoErrors();
+    }
+
+    [Fact]
+    public void ZombieLevelObjectsRewardTalkAndKill() {
+        Load(1);
+        Find("EnemyContainer").SetActive(false);
+        Put("Player", 9f, 1f);
+        Do("run 0.05");
+        Assert.False(Find("Treasure").GetComponent<SpriteRenderer>().enabled);
+        Assert.True(Find("Treasure").audio.isPlaying);
+        Run(0.6f);
+        Assert.Null(Find("Treasure"));
+
+        // The auto speech area makes the player talk after a second inside, phrase by phrase.
+        Put("Player", 12f, 1f);
+        Run(0.8f);
+        Assert.False(Find("SpeechBubble").activeSelf);
+        Run(0.4f);
+        string[] phrases = Localization.instance.Get("speech_area_1").Split('/');
+        Assert.Equal(phrases[0], Text("SpeechBubble"));
+        Run(2.1f);
+        Assert.Equal(phrases[1], Text("SpeechBubble"));
+
+        Put("Player", 30f, 1f);
+        Do("run 0.05");
+        Assert.True(Shown("DeathContainer"));
+        Assert.Equal("death_spikes", Find("DeathImage").GetComponent<UISprite>().spriteName);
+
+        // The lava of the bear layout creeps on and kills too.
+        Load(3);
+        Find("EnemyContainer").SetActive(false);
+        float lava = Find("Lava").transform.position.x;
+        Run(1f);
+        Assert.Equal(lava + 0.1f, Find("Lava").transform.position.x, 2);
+        Put("Player", Find("Lava").transform.position.x, 1f);
+        Do("run 0.05");
+        Assert.Equal("death_lava", Find("DeathImage").GetComponent<UISprite>().spriteName);
+        NoErrors();
+    }
+
+    [Fact]
+    public void FiendLevelObjectsSprayLaunchCarryBreakAndVanish() {
+        Load(2);
+        Find("EnemyContainer").SetActive(false);
+        GameObject player = Find("Player");
+        Put("Player", 10f, 1f);
+        Do("run 0.05");
+        Tap("JumpButton");
+        Run(0.4f);
+        Assert.True(player.transform.position.y > 4f);
+        Run(1.5f);
+
+        Put("Player", 14f, 1f);
+        Do("run 0.05");
+        Assert.Equal("base.slide", player.GetComponent<Animator>().CurrentStateName);
+        Run(2.1f);
+        Assert.Equal(20f, player.transform.position.x, 0);
+        Assert.Equal(4f, player.transform.position.y, 0);
+        Assert.NotEqual("base.slide", player.GetComponent<Animator>().CurrentStateName);
+
+        // The fragile platform holds the player five seconds, then breaks away.
+        Put("Player", 30f, 4.1f);
+        Run(4.8f);
+        Assert.Equal(4f, player.transform.position.y, 0);
+        Run(0.5f);
+        Assert.Null(Find("FragilePlatformBody"));
+        Run(0.5f);
+        Assert.Equal(1f, player.transform.position.y, 0);
+
+        // The disappearing floor crumbles ten seconds after the start.
+        RunUntil(() => Find("DisappearingFloor") == null);
+        Assert.Equal(10f, Time.time, 0);
+        Assert.True(Shown("BricksCrashPs(Clone)"));
+
+        // A shot at the crate sprays on its face.
+        Put("Player", 3f, 1f);
+        Tap("FireButton");
+        Assert.True(Shown("SolidPs(Clone)"));
+        Assert.Equal(7f, Find("SolidPs(Clone)").transform.position.x, 1);
+        NoErrors();
+    }
+
+    [Fact]
+    public void EffectsFlashTheMuzzleAndTracerPoolTheParticlesAndAnimateTheScene() {
+        Load(1);
+        Find("EnemyContainer").SetActive(false);
+        Do("press RightButton");
+        RunTo(3f);
+        Do("release RightButton");
+        Transform camera = Find("Main Camera").transform;
+        Assert.InRange(camera.position.x, 0.5f, 3f);
+        Assert.Equal(-10f, camera.position.z);
+
+        Tap("FireButton");
+        SpriteRenderer muzzle = Find("Muzzle").GetComponent<SpriteRenderer>();
+        Assert.True(muzzle.enabled);
+        Assert.Equal("muzzle_1", muzzle.sprite.name);
+        LineRenderer tracer = Find("Gun").GetComponent<LineRenderer>();
+        Assert.False(tracer.enabled);
+        Assert.Equal(49f, tracer.positions[1].x - tracer.positions[0].x, 1);
+        GameObject smoke = Find("ShotSmokePs(Clone)");
+        Assert.True(smoke.activeInHierarchy);
+        Assert.True(Shown("ShotShellPs(Clone)"));
+        Run(0.6f);
+        Assert.False(muzzle.enabled);
+        Assert.False(smoke.activeSelf);
+        Assert.False(Shown("ShotShellPs(Clone)"));
+        Tap("FireButton");
+        Assert.True(smoke.activeInHierarchy);
+        Assert.Single(EngineHost.AllObjects, g => g.name == "ShotSmokePs(Clone)");
+
+        // The bear layout's waterfall scrolls and its blood splatter keeps one variant, fades in and out, then goes.
+        Load(3);
+        Assert.Single(EngineHost.AllObjects, g => g.name == "Splatter1" || g.name == "Splatter2");
+        Assert.Equal(9.821409f, Find("BloodSplatter").transform.position.z, 3);
+        Run(1f);
+        Assert.Equal(0.5f, Find("Waterfall").renderer.material.mainTextureOffset.y, 1);
+        Run(1.2f);
+        Assert.Null(Find("BloodSplatter"));
+        NoErrors();
+    }
+}
