@@ -71,7 +71,7 @@ public static partial class Scenes {
     private static void LayoutBearAndSlimer(GameObject world) {
         Bear(enemyContainer, 32f, 1f);
         Slimer<SlimerEnemyBehaviour>("Slimer", enemyContainer, 15f, 1f);
-        Wall("Ceiling", world, 10f, 5f, 10f, 1f);
+        Wall("Ceiling", world, -10f, 5f, 55f, 1f);
         MovingTrap lava = Area<MovingTrap>("Lava", world, 37f, 0.25f, 1.2f, 0.5f);
         lava.deathType = DeathType.Lava;
         lava.moveVector = new Vector3(0.1f, 0f, 0f);
@@ -179,7 +179,7 @@ public static partial class Scenes {
     /// </summary>
     private static void BuildSurvival(int level) {
         GameObject world = LevelBase(0f, 1f, 30f);
-        Wall("Ceiling", world, -5f, 6f, 35f, 1f);
+        Wall("Ceiling", world, -10f, 6f, 40f, 1f);
         GameObject asset = level == 9 ? Zombie(PrefabRoot(), 0f, 0f).gameObject
             : Slimer<SlimerEnemyBehaviour>("Slimer", PrefabRoot(), 0f, 0f).gameObject;
         EnemyGenerator generator = Area<EnemyGenerator>("EnemyGenerator", world, 20f, 1.5f, 2f, 3f);
@@ -196,7 +196,7 @@ public static partial class Scenes {
     /// </summary>
     private static void BuildTestRigs() {
         GameObject world = LevelBase(0f, 1f, 30f, false);
-        Wall("Ceiling", world, 10f, 5f, 15f, 1f);
+        Wall("Ceiling", world, -10f, 5f, 40f, 1f);
         player = Player<BearTestBehaviour>("BearTest", 0f, 1.5f, "body/bones/spine_root/head_container/head", "body/bones/spine_root/head_container/head");
         cameraFollow.target = player.transform;
         Slimer<PlayerSlimerTestBehaviour>("SlimerTest", world, 15f, 1f);
@@ -259,7 +259,8 @@ public static partial class Scenes {
     private static T Walker<T>(string name, GameObject parent, float x, float y, float radius, float height, string headPath, string handsPath, float attackLength) where T : WalkerEnemyBehaviour {
         GameObject go = Character(name, parent, x, y, LAYER_ENEMY, radius, height);
         go.transform.localEulerAngles = new Vector3(0f, 270f, 0f);
-        WalkerAnimator(go, attackLength);
+        // The bear's controller follows with its run.
+        WalkerAnimator(go, attackLength, typeof(T) == typeof(BearBehaviour) ? "base.run" : "base.follow");
         Body(go, headPath, handsPath);
         return go.AddComponent<T>();
     }
@@ -452,6 +453,7 @@ public static partial class Scenes {
         prefabController.risingText = rising;
 
         GameObject fireball = Pooled("Fireball");
+        fireball.layer = LAYER_PROJECTILE;
         fireball.AddComponent<Rigidbody>();
         BoxCollider fireballBox = fireball.AddComponent<BoxCollider>();
         fireballBox.size = new Vector3(0.4f, 0.4f, 0.4f);
@@ -460,6 +462,7 @@ public static partial class Scenes {
         prefabController.fireball = fireball;
 
         GameObject lightning = Pooled("Lightning");
+        lightning.layer = LAYER_PROJECTILE;
         lightning.AddComponent<Rigidbody>();
         lightning.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.5f, 0.5f);
         lightning.AddComponent<LightningBehaviour>();

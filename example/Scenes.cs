@@ -14,6 +14,7 @@ public static partial class Scenes {
     public const int LAYER_PLAYER = 11;
     public const int LAYER_DEAD = 13;
     public const int LAYER_BOSS = 14;
+    public const int LAYER_PROJECTILE = 15;
     public const int LAYER_DEAD_BEAR = 16;
     public const int LAYER_FLYING = 18;
     public const int LAYER_STATIC = 20;
@@ -31,12 +32,15 @@ public static partial class Scenes {
         EngineHost.RegisterScene(10, () => BuildSurvival(10));
         EngineHost.RegisterScene(11, BuildTestRigs);
         // The project's layer collision matrix: dead bodies (13 walkers, 16 bears) and jumping slimers (18) pass
-        // through the characters.
+        // through the characters, dead bodies through the projectiles too.
         foreach (int dead in new[] { LAYER_DEAD, LAYER_DEAD_BEAR }) {
-            foreach (int other in new[] { LAYER_ENEMY, LAYER_PLAYER, LAYER_DEAD, LAYER_BOSS, LAYER_DEAD_BEAR, LAYER_FLYING }) {
+            foreach (int other in new[] { LAYER_ENEMY, LAYER_PLAYER, LAYER_DEAD, LAYER_BOSS, LAYER_DEAD_BEAR, LAYER_FLYING, LAYER_PROJECTILE }) {
                 Physics.IgnoreLayerCollision(dead, other);
             }
         }
+        // Fireballs and lightning balls fly through the plain areas (layer 0) and the boss.
+        Physics.IgnoreLayerCollision(LAYER_PROJECTILE, 0);
+        Physics.IgnoreLayerCollision(LAYER_PROJECTILE, LAYER_BOSS);
         Physics.IgnoreLayerCollision(LAYER_FLYING, LAYER_ENEMY);
         Physics.IgnoreLayerCollision(LAYER_FLYING, LAYER_PLAYER);
     }
@@ -215,12 +219,12 @@ public static partial class Scenes {
     /// <summary>
     /// The Mecanim controller of the walkers: one looping state per bool, actions per trigger.
     /// </summary>
-    public static Animator WalkerAnimator(GameObject go, float attackLength) {
+    public static Animator WalkerAnimator(GameObject go, float attackLength, string followState = "base.follow") {
         Animator animator = go.AddComponent<Animator>();
         animator.DeclareBool("toIdle", "base.idle");
         animator.DeclareBool("toRun", "base.run");
         animator.DeclareBool("toJump", "base.jump");
-        animator.DeclareBool("toFollow", "base.follow");
+        animator.DeclareBool("toFollow", followState);
         animator.DeclareTrigger("toAttack", "base.attack", attackLength);
         animator.DeclareEvent("base.attack", attackLength * 0.9f, "OnAttackDone");
         animator.DeclareTrigger("toHarm", "base.harm", 0.3f);

@@ -124,6 +124,6 @@ public class WallConstructor : MonoBehaviour {
 		SetColliderSize(width, height);
 		// Arguments go in the order (v, u), so the U span is u_size*width and the V span is
 		// v_size*height.
-		SetUvSize(u_size*height, v_size*width);
+		SetUvSize(v_size*height, u_size*width);
 	}
 }
