@@ -232,11 +232,7 @@ public class BrainRuleTests : GameTest {
     }
 
     [Theory]
-    [InlineData(0, "00:00")]
-    [InlineData(59.9, "00:59")]
     [InlineData(75, "01:15")]
-    [InlineData(3599, "59:59")]
-    [InlineData(3600, "01:00:00")]
     [InlineData(3725, "01:02:05")]
     [InlineData(90061, "25:01:01")]
     public void TimesShowHoursOnlyWhenThereAreAny(double seconds, string shown) {

@@ -9,8 +9,6 @@ public class UITweener : MonoBehaviour {
     [SerializeField] float mFactor;
     [SerializeField] bool mForward = true;
 
-    public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
-
     public void Play(bool forward) {
         mForward = forward;
         Rewind();

@@ -9,7 +9,6 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         public int nameHash;
-        public float normalizedTime, length;
         public bool IsName(string name) { return Animator.StringToHash(name) == nameHash; }
     }
 
@@ -27,8 +26,6 @@ namespace UnityEngine
         List<KeyValuePair<string, State>> boolStates = new List<KeyValuePair<string, State>>();
         Dictionary<string, State> triggerStates = new Dictionary<string, State>();
         Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        Dictionary<string, float> floats = new Dictionary<string, float>();
-        Dictionary<string, int> ints = new Dictionary<string, int>();
         List<string> triggers = new List<string>();
         State current;
         float time;
@@ -43,8 +40,6 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value) { bools[name] = value; }
         public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
-        public void SetFloat(string name, float value) { floats[name] = value; }
-        public void SetInteger(string name, int value) { ints[name] = value; }
         public void SetTrigger(string name) { if (!triggers.Contains(name)) triggers.Add(name); }
         public void ResetTrigger(string name) { triggers.Remove(name); }
 
@@ -52,7 +47,7 @@ namespace UnityEngine
         {
             State s = Current;
             if (s == null) return new AnimatorStateInfo();
-            return new AnimatorStateInfo { nameHash = StringToHash(s.name), length = s.length, normalizedTime = s.length > 0 ? time / s.length : 0f };
+            return new AnimatorStateInfo { nameHash = StringToHash(s.name) };
         }
 
         public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
@@ -163,7 +158,7 @@ namespace UnityEngine
     public class AnimationState
     {
         public string name;
-        public float speed = 1f, time;
+        public float speed = 1f;
         public AnimationClip clip;
         public float length { get { return clip != null ? clip.length : 0f; } }
     }
@@ -194,18 +189,14 @@ namespace UnityEngine
         }
 
         public bool Play() { return _clip != null && Start(states.Find(s => s.clip == _clip)); }
-        public bool Play(string animation) { return Start(states.Find(s => s.name == animation)); }
 
         bool Start(AnimationState s)
         {
             if (s == null) return false;
             playing = s;
-            s.time = 0f;
             startedAt = Time.time;
             return true;
         }
-
-        public void Stop() { playing = null; }
 
         public bool isPlaying
         {

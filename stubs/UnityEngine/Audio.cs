@@ -10,7 +10,7 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f;
-        public bool loop, mute, playOnAwake;
+        public bool loop;
         public AudioClip lastOneShot;
         bool playing;
         float startedAt;

@@ -38,8 +38,6 @@ namespace UnityEngine
         public static bool isDebugBuild { get { return true; } }
 
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void Log(object message, Object context) { Log(message); }
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 
         public static void LogError(object message)
         {
@@ -47,8 +45,6 @@ namespace UnityEngine
             EngineHost.Errors.Add(Convert.ToString(message));
         }
 
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
     }
 
@@ -89,8 +85,6 @@ namespace UnityEngine
         }
 
         public static bool HasKey(string key) { return values.ContainsKey(key); }
-        public static void DeleteKey(string key) { values.Remove(key); Save(); }
-        public static void DeleteAll() { values.Clear(); Save(); }
         public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
         public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
         public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
@@ -103,15 +97,12 @@ namespace UnityEngine
 
     public static class Application
     {
-        internal static string dataPathOverride;
-
         public static int loadedLevel { get; internal set; }
         public static int targetFrameRate { get; set; }
-        public static bool isEditor { get { return false; } }
 
         public static string dataPath
         {
-            get { return dataPathOverride ?? Path.Combine(AppContext.BaseDirectory, "Data"); }
+            get { return Path.Combine(AppContext.BaseDirectory, "Data"); }
         }
 
         public static string temporaryCachePath
@@ -165,14 +156,11 @@ namespace UnityEngine
             float value;
             return axes.TryGetValue(axisName, out value) ? value : 0f;
         }
-
-        public static float GetAxis(string axisName) { return GetAxisRaw(axisName); }
     }
 
     public static class Screen
     {
         public static int width { get { return 960; } }
-        public static int height { get { return 640; } }
         public static float dpi { get { return 326f; } }
     }
 
@@ -184,9 +172,8 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
+        public Type m_Type0;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
@@ -198,15 +185,10 @@ namespace UnityEngine
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
-
+    // Nothing adds a listener: invoking has nothing to call.
     [Serializable]
     public class UnityEvent
     {
-        readonly List<UnityAction> listeners = new List<UnityAction>();
-
-        public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-        public void Invoke() { foreach (UnityAction call in listeners.ToList()) call(); }
+        public void Invoke() { }
     }
 }

@@ -69,7 +69,6 @@ namespace UnityEngine
         public static void PressKey(KeyCode key) { Input.pressed.Add(key); }
         public static void SetAxis(string axis, float value) { Input.axes[axis] = value; }
         public static void SetPrefsFile(string path) { PlayerPrefs.Load(path); }
-        public static void SetDataPath(string path) { Application.dataPathOverride = path; }
 
         /// <summary>Sends OnApplicationQuit to every active object, as the player does when it closes.</summary>
         public static void Shutdown()

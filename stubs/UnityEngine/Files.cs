@@ -1,15 +1,11 @@
 // Stand-in for the Unity engine (UnityEngine): Resources.Load placeholders and WWW reading local files.
 using System;
 using System.IO;
-using System.Text;
 
 namespace UnityEngine
 {
     public static class Resources
     {
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
-        public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-
         public static Object Load(string path, Type systemTypeInstance)
         {
             var o = (Object)Activator.CreateInstance(systemTypeInstance, true);
@@ -21,14 +17,10 @@ namespace UnityEngine
     // A yielded WWW resumes the coroutine on the next frame; the file is read at once.
     public class WWW : YieldInstruction
     {
-        public readonly string url, error;
         public readonly byte[] bytes = new byte[0];
-        public bool isDone { get { return true; } }
-        public string text { get { return Encoding.UTF8.GetString(bytes); } }
 
         public WWW(string url)
         {
-            this.url = url;
             string path = null;
             if (url.StartsWith("jar:file://")) {
                 string rest = url.Substring("jar:file://".Length);
@@ -38,7 +30,6 @@ namespace UnityEngine
                 path = url.Substring("file://".Length);
             }
             if (path != null && File.Exists(path)) bytes = File.ReadAllBytes(path);
-            else error = "Couldn't open " + url;
         }
     }
 }

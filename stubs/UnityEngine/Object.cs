@@ -47,14 +47,6 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original) { return Cloner.Clone(original); }
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            Object copy = Cloner.Clone(original);
-            Transform t = (copy as GameObject)?.transform ?? (copy as Component)?.transform;
-            if (t != null) { t.position = position; t.rotation = rotation; }
-            return copy;
-        }
-
         public static Object[] FindObjectsOfType(Type type)
         {
             IEnumerable<GameObject> live = EngineHost.objects.Where(g => !g.destroyed && g.activeInHierarchy).ToList();

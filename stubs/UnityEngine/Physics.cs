@@ -33,11 +33,10 @@ namespace UnityEngine
 
     public class CharacterController : Collider
     {
-        public float radius = 0.5f, height = 2f, stepOffset = 0.3f;
+        public float radius = 0.5f, height = 2f;
         public Vector3 center;
         public bool isGrounded { get; private set; }
         public CollisionFlags collisionFlags { get; private set; }
-        public Vector3 velocity { get; private set; }
         public override Bounds bounds { get { return BoxMath.Of(transform, center, new Vector3(2 * radius, height, 2 * radius)); } }
 
         public CollisionFlags Move(Vector3 motion)
@@ -74,14 +73,12 @@ namespace UnityEngine
                     Bounds o = kv.Value;
                     var p = new Vector3(Mathf.Clamp(c0.x, o.min.x, o.max.x), Mathf.Clamp(c0.y, o.min.y, o.max.y), Mathf.Clamp(c0.z, o.min.z, o.max.z));
                     p = BoxMath.With(p, axis, BoxMath.Get(d > 0 ? o.min : o.max, axis));
-                    hits.Add(new ControllerColliderHit { collider = kv.Key, controller = this, gameObject = kv.Key.gameObject, point = p,
-                        normal = BoxMath.Axis(axis, -Math.Sign(d)), moveDirection = motion.normalized, moveLength = motion.magnitude });
+                    hits.Add(new ControllerColliderHit { collider = kv.Key, point = p });
                 }
             }
             transform.position = transform.position + moved;
             collisionFlags = flags;
             isGrounded = (flags & CollisionFlags.Below) != 0;
-            velocity = Time.deltaTime > 0 ? moved / Time.deltaTime : Vector3.zero;
             foreach (var h in hits) gameObject.SendMessage("OnControllerColliderHit", h, SendMessageOptions.DontRequireReceiver);
             return flags;
         }
@@ -89,46 +86,31 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        public bool isKinematic, useGravity = true;
-        public Vector3 velocity;
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+        public Vector3 position { get { return transform.position; } }
         public void MovePosition(Vector3 position) { transform.position = position; }
     }
 
     public struct RaycastHit
     {
         public Vector3 point, normal;
-        public float distance;
         public Collider collider;
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
     }
 
     public struct ContactPoint
     {
         public Vector3 point, normal;
-        public Collider thisCollider, otherCollider;
     }
 
     public class Collision
     {
         public Collider collider;
         public ContactPoint[] contacts;
-        public Vector3 relativeVelocity;
-        public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
-        public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
     }
 
     public class ControllerColliderHit
     {
-        public CharacterController controller;
         public Collider collider;
-        public GameObject gameObject;
-        public Vector3 point, normal, moveDirection;
-        public float moveLength;
-        public Transform transform { get { return collider.transform; } }
-        public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
+        public Vector3 point;
     }
 
     public static class Physics
@@ -164,12 +146,6 @@ namespace UnityEngine
             if (ignore) ignored.Add(Key(collider1, collider2)); else ignored.Remove(Key(collider1, collider2));
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        {
-            RaycastHit hit;
-            return Raycast(origin, direction, out hit, maxDistance, layerMask);
-        }
-
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
             hitInfo = new RaycastHit();
@@ -197,7 +173,7 @@ namespace UnityEngine
                 if (miss || nearAxis < 0 || near < 0 || near > best || (found && near == best)) continue;
                 found = true;
                 best = near;
-                hitInfo = new RaycastHit { point = origin + d * near, normal = BoxMath.Axis(nearAxis, -Math.Sign(BoxMath.Get(d, nearAxis))), distance = near, collider = c };
+                hitInfo = new RaycastHit { point = origin + d * near, normal = BoxMath.Axis(nearAxis, -Math.Sign(BoxMath.Get(d, nearAxis))), collider = c };
             }
             return found;
         }
@@ -241,8 +217,8 @@ namespace UnityEngine
                     Send(p[1], "OnTriggerEnter", p[0]);
                 } else {
                     Bounds b0 = p[0].bounds, b1 = p[1].bounds;
-                    Send(p[0], "OnCollisionEnter", Contact(p[0], p[1], b0, b1));
-                    Send(p[1], "OnCollisionEnter", Contact(p[1], p[0], b1, b0));
+                    Send(p[0], "OnCollisionEnter", Contact(p[1], b0, b1));
+                    Send(p[1], "OnCollisionEnter", Contact(p[0], b1, b0));
                 }
             }
             foreach (var p in exits) {
@@ -256,7 +232,7 @@ namespace UnityEngine
             if (Alive(to)) to.gameObject.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
         }
 
-        static Collision Contact(Collider self, Collider other, Bounds a, Bounds b)
+        static Collision Contact(Collider other, Bounds a, Bounds b)
         {
             int axis = 0;
             float least = float.PositiveInfinity;
@@ -266,11 +242,9 @@ namespace UnityEngine
             }
             Vector3 lo = Vector3.Max(a.min, b.min), hi = Vector3.Min(a.max, b.max);
             var normal = BoxMath.Axis(axis, BoxMath.Get(a.center, axis) >= BoxMath.Get(b.center, axis) ? 1 : -1);
-            Rigidbody rs = self.attachedRigidbody, ro = other.attachedRigidbody;
             return new Collision {
                 collider = other,
-                contacts = new[] { new ContactPoint { point = (lo + hi) * 0.5f, normal = normal, thisCollider = self, otherCollider = other } },
-                relativeVelocity = (ro != null ? ro.velocity : Vector3.zero) - (rs != null ? rs.velocity : Vector3.zero)
+                contacts = new[] { new ContactPoint { point = (lo + hi) * 0.5f, normal = normal } }
             };
         }
 

@@ -23,11 +23,6 @@ namespace UnityEngine
                 }
                 return _material;
             }
-            set
-            {
-                sharedMaterial = _material = value;
-                materialOwner = GetInstanceID();
-            }
         }
 
         public Bounds bounds
@@ -55,8 +50,6 @@ namespace UnityEngine
     public class LineRenderer : Renderer
     {
         public Vector3[] positions = new Vector3[2];
-        public float startWidth = 1f, endWidth = 1f;
-        public bool useWorldSpace = true;
 
         public void SetVertexCount(int count) { Array.Resize(ref positions, count); }
 
@@ -65,19 +58,13 @@ namespace UnityEngine
             if (index >= positions.Length) SetVertexCount(index + 1);
             positions[index] = position;
         }
-
-        public void SetWidth(float start, float end)
-        {
-            startWidth = start;
-            endWidth = end;
-        }
     }
 
     public class MeshFilter : Component
     {
         Mesh _mesh;
         public Mesh mesh { get { return _mesh ?? (_mesh = new Mesh()); } set { _mesh = value; } }
-        public Mesh sharedMesh { get { return mesh; } set { _mesh = value; } }
+        public Mesh sharedMesh { get { return mesh; } }
     }
 
     public class Mesh : Object
@@ -85,7 +72,6 @@ namespace UnityEngine
         Vector3[] _vertices = new Vector3[0];
         public Vector2[] uv = new Vector2[0];
         public int[] triangles = new int[0];
-        public Vector3[] normals = new Vector3[0];
         public Bounds bounds;
 
         public Vector3[] vertices
@@ -102,17 +88,8 @@ namespace UnityEngine
             bounds = new Bounds((lo + hi) * 0.5f, hi - lo);
         }
 
-        public void RecalculateNormals()
-        {
-            var n = new Vector3[_vertices.Length];
-            for (int i = 0; i + 2 < triangles.Length; i += 3) {
-                int a = triangles[i], b = triangles[i + 1], c = triangles[i + 2];
-                Vector3 face = Vector3.Cross(_vertices[b] - _vertices[a], _vertices[c] - _vertices[a]);
-                n[a] += face; n[b] += face; n[c] += face;
-            }
-            for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
-            normals = n;
-        }
+        // Nothing reads normals: there is nothing to recalculate.
+        public void RecalculateNormals() { }
     }
 
     public class Material : Object
@@ -131,7 +108,7 @@ namespace UnityEngine
             foreach (var kv in source.offsets) offsets[kv.Key] = kv.Value;
         }
 
-        public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
+        public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } }
 
         public Vector2 GetTextureOffset(string propertyName)
         {
@@ -143,20 +120,11 @@ namespace UnityEngine
         public void SetTextureOffset(string propertyName, Vector2 offset) { offsets[propertyName] = offset; }
     }
 
-    public class Texture : Object
-    {
-        public int width, height;
-    }
+    public class Texture : Object { }
 
     public class Texture2D : Texture
     {
-        public Texture2D() { }
-
-        public Texture2D(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
+        public Texture2D(int width, int height) { }
     }
 
     public class TextMesh : Component
@@ -166,28 +134,22 @@ namespace UnityEngine
 
     public class Projector : Behaviour
     {
-        public float nearClipPlane = 0.1f, farClipPlane = 100f;
+        public float farClipPlane = 100f;
     }
 
     public class ParticleSystem : Component
     {
         public float duration = 1f;
         public bool loop;
-        bool played, playing, cleared;
+        bool playing;
         float startedAt;
-
-        public bool isPlaying { get { return playing && (loop || Time.time - startedAt < duration); } }
 
         public void Play()
         {
-            played = playing = true;
-            cleared = false;
+            playing = true;
             startedAt = Time.time;
         }
 
-        public void Stop() { playing = false; }
-        public void Clear() { cleared = true; }
-
-        public bool IsAlive() { return played && !cleared && (loop && playing || Time.time - startedAt < duration); }
+        public bool IsAlive() { return playing && (loop || Time.time - startedAt < duration); }
     }
 }

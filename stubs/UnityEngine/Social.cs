@@ -17,14 +17,13 @@ namespace UnityEngine
             var a = achievements.Find(x => x.id == achievementID);
             if (a == null) achievements.Add(a = new Achievement { id = achievementID });
             a.percentCompleted = Math.Max(a.percentCompleted, progress);
-            a.lastReportedDate = DateTime.Now;
             if (callback != null) callback(true);
         }
 
         public static void ReportScore(long score, string board, Action<bool> callback)
         {
             var list = Board(board);
-            list.Add(new Score { leaderboardID = board, value = score, date = DateTime.Now });
+            list.Add(new Score { value = score });
             var sorted = list.OrderByDescending(s => s.value).ToList();
             list.Clear();
             list.AddRange(sorted);
@@ -74,21 +73,13 @@ namespace UnityEngine
             public string id { get; set; }
             public double percentCompleted { get; set; }
             public bool completed { get { return percentCompleted >= 100.0; } }
-            public bool hidden { get { return false; } }
-            public DateTime lastReportedDate { get; set; }
-            public void ReportProgress(Action<bool> callback) { Social.ReportProgress(id, percentCompleted, callback); }
             public Achievement Copy() { return (Achievement)MemberwiseClone(); }
         }
 
         class Score : IScore
         {
-            public string leaderboardID { get; set; }
             public long value { get; set; }
-            public string formattedValue { get { return value.ToString(CultureInfo.InvariantCulture); } }
-            public DateTime date { get; set; }
-            public string userID { get { return "local"; } }
             public int rank { get; set; }
-            public void ReportScore(Action<bool> callback) { Social.ReportScore(value, leaderboardID, callback); }
             public Score Copy() { return (Score)MemberwiseClone(); }
         }
     }
@@ -98,22 +89,12 @@ namespace UnityEngine.SocialPlatforms
 {
     public interface IAchievement
     {
-        string id { get; set; }
-        double percentCompleted { get; set; }
+        string id { get; }
         bool completed { get; }
-        bool hidden { get; }
-        DateTime lastReportedDate { get; }
-        void ReportProgress(Action<bool> callback);
     }
 
     public interface IScore
     {
-        string leaderboardID { get; set; }
-        long value { get; set; }
-        string formattedValue { get; }
-        DateTime date { get; }
-        string userID { get; }
-        int rank { get; }
-        void ReportScore(Action<bool> callback);
+        long value { get; }
     }
 }
