@@ -17,7 +17,7 @@ public static partial class Scenes {
         menu.darkObject = Sprite("Dark", menuObject, "dark");
         Hidden(menu.darkObject.gameObject);
         menu.loadingPlaceholder = Hidden(Sprite("LoadingPlaceholder", menuObject, "loading").gameObject);
-        menu.topLabel = Label("TopLabel", menuObject, "Dangerous Ivan");
+        menu.topLabel = Label("TopLabel", menuObject, "Main menu");
         menu.topLabel.transform.localPosition = new Vector3(0, 280, 0);
 
         // The main page: the big buttons, the row of small ones, its background and the back button of the other pages.

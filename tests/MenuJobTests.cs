@@ -31,6 +31,7 @@ public class MenuJobTests : GameTest {
         Assert.Equal("1.1", PlayerPrefs.GetString("dataversion"));
         Assert.Equal(0f, PlayerPrefs.GetFloat("soundsvolume", 1f));
         NoErrors();
+        File.Delete(prefs);
     }
 
     [Fact]
