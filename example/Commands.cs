@@ -35,8 +35,7 @@ public static class Commands {
                 EngineHost.SetAxis(argument, Number(words[words.Length - 1]));
                 return true;
             case "show":
-                target = EngineHost.AllObjects.Where(g => g.name == argument)
-                    .OrderBy(g => g.activeInHierarchy ? 0 : g.transform.root.name == "Prefabs" ? 2 : 1).FirstOrDefault();
+                target = Lookup(argument);
                 output.WriteLine(target == null ? "no object " + argument : Describe(target));
                 return true;
         }
@@ -66,6 +65,15 @@ public static class Commands {
                 break;
         }
         return true;
+    }
+
+    /// <summary>
+    /// The object NAME a player means: a shown one first, then a hidden scene object, a prefab last (clones keep
+    /// their children's names).
+    /// </summary>
+    public static GameObject Lookup(string name) {
+        return EngineHost.AllObjects.Where(g => g.name == name)
+            .OrderBy(g => g.activeInHierarchy ? 0 : g.transform.root.name == "Prefabs" ? 2 : 1).FirstOrDefault();
     }
 
     static float Number(string text) {

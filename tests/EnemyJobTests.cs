@@ -9,26 +9,6 @@ using Xunit;
 /// </summary>
 public class EnemyJobTests : GameTest {
 
-    static GameObject Put(string name, float x, float y) {
-        GameObject go = Find(name);
-        go.transform.position = new Vector3(x, y, 0f);
-        return go;
-    }
-
-    static void RunUntil(Func<bool> done, float seconds) {
-        for (int frame = 0; frame < seconds * 60 && !done(); frame++) {
-            EngineHost.Step(1f / 60f);
-        }
-    }
-
-    static bool Shown(string name) {
-        return GameObject.Find(name) != null;
-    }
-
-    static string Label(string name) {
-        return GameObject.Find(name).GetComponent<UILabel>().text;
-    }
-
     static string State(string name) {
         return Find(name).GetComponent<Animator>().CurrentStateName;
     }
@@ -160,7 +140,7 @@ public class EnemyJobTests : GameTest {
         string log = Show(() => RunUntil(() => Shown("WinContainer"), 30f));
         Assert.Contains("Killed Boss On Level 8", log);
         Assert.Contains("trophy8", ApplicationController.GetInstance().GetGainedTrophyList());
-        Social.LoadAchievements(all => Assert.Contains(all, a => a.id == "<achievement-id-win-machine-boss>" && a.completed));
+        Assert.Contains("<achievement-id-win-machine-boss>", Completed());
         Assert.True(Shown("LastLevelPane") && Shown("Titles"));
         // J19: the titles roll up in unscaled time; a click skips them.
         Transform titles = GameObject.Find("TitlesContainer").transform;
@@ -209,13 +189,13 @@ public class EnemyJobTests : GameTest {
         Do("run 1");
         Put("Player", x, 1f);
         RunUntil(() => Shown("DeathContainer"), 3f);
-        Assert.Matches("^00:0[12]$", Label("DeathTime"));
+        Assert.Matches("^00:0[12]$", Text("DeathTime"));
         UISprite image = GameObject.Find("DeathImage").GetComponent<UISprite>();
         Assert.Equal(death, image.spriteName);
         Assert.Equal(1.5f, image.transform.localScale.x, 3);
         if (scene == 9) {
-            Assert.Equal("0", Label("DeathKills"));
-            Assert.Equal(Find("Score").GetComponent<UILabel>().text, Label("DeathScore"));
+            Assert.Equal("0", Text("DeathKills"));
+            Assert.Equal(Find("Score").GetComponent<UILabel>().text, Text("DeathScore"));
         }
         Assert.Contains("does not respond yet", Do("click DeathRestart"));
         Do("run 0.5");
@@ -237,8 +217,8 @@ public class EnemyJobTests : GameTest {
         }
         Put("Player", 42f, 1f);
         Do("run 0.1");
-        Assert.Equal("00:00", Label("WinTime"));
-        Social.LoadScores("LEADERBOARD_ID_LEVEL_1", scores => Assert.Equal(scores[0].value.ToString(), Label("WinScore")));
+        Assert.Equal("00:00", Text("WinTime"));
+        Assert.Equal(Best("LEADERBOARD_ID_LEVEL_1").ToString(), Text("WinScore"));
         UISprite sprite = GameObject.Find("WinBonusIcon").GetComponent<UISprite>();
         Assert.Equal(icon, sprite.spriteName);
         Assert.Equal(bonus ? Color.white : Color.black, sprite.color);

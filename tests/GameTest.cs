@@ -39,8 +39,46 @@ public abstract class GameTest : IDisposable {
         return output.ToString();
     }
 
+    /// <summary>The object NAME as the host's `show` finds it.</summary>
     protected static GameObject Find(string name) {
-        return EngineHost.AllObjects.FirstOrDefault(g => g.name == name);
+        return Commands.Lookup(name);
+    }
+
+    protected static bool Shown(string name) {
+        return GameObject.Find(name) != null;
+    }
+
+    protected static GameObject Put(string name, float x, float y) {
+        GameObject go = Find(name);
+        go.transform.position = new Vector3(x, y, 0f);
+        return go;
+    }
+
+    /// <summary>A label's or a text mesh's text.</summary>
+    protected static string Text(string name) {
+        GameObject go = Find(name);
+        return go.GetComponent<UILabel>() != null ? go.GetComponent<UILabel>().text : go.GetComponent<TextMesh>().text;
+    }
+
+    /// <summary>Keeps the frames going until done (or the seconds went by).</summary>
+    protected static void RunUntil(Func<bool> done, float seconds = 10f) {
+        for (int frame = 0; frame < seconds * 60 && !done(); frame++) {
+            EngineHost.Step(1f / 60f);
+        }
+    }
+
+    /// <summary>The best score on a leaderboard of the social platform, -1 for none.</summary>
+    protected static long Best(string board) {
+        long best = -1;
+        Social.LoadScores(board, scores => best = scores.Length > 0 ? scores[0].value : -1);
+        return best;
+    }
+
+    /// <summary>The completed achievements on the social platform.</summary>
+    protected static List<string> Completed() {
+        var ids = new List<string>();
+        Social.LoadAchievements(all => ids.AddRange(all.Where(a => a.completed).Select(a => a.id)));
+        return ids;
     }
 
     /// <summary>What an action printed on the console.</summary>

@@ -23,51 +23,13 @@ public abstract class LevelTest : GameTest {
         Do("release " + button);
     }
 
-    /// <summary>Keeps the frames going until done (or the seconds went by).</summary>
-    protected static void RunUntil(System.Func<bool> done, float seconds = 10f) {
-        for (int frame = 0; frame < seconds * 60 && !done(); frame++) {
-            EngineHost.Step(1f / 60f);
-        }
-    }
-
     protected static void RunTo(float x) {
         RunUntil(() => Find("Player").transform.position.x >= x);
-    }
-
-    protected static void Put(string name, float x, float y) {
-        Find(name).transform.position = new Vector3(x, y, 0f);
-    }
-
-    protected static string Text(string name) {
-        GameObject go = Find(name);
-        return go.GetComponent<UILabel>() != null ? go.GetComponent<UILabel>().text : go.GetComponent<TextMesh>().text;
-    }
-
-    /// <summary>Shown objects first, then hidden scene objects, prefabs last (their clones keep the children's names).</summary>
-    protected static new GameObject Find(string name) {
-        return EngineHost.AllObjects.Where(g => g.name == name)
-            .OrderBy(g => g.activeInHierarchy ? 0 : g.transform.root.name == "Prefabs" ? 2 : 1).FirstOrDefault();
-    }
-
-    protected static bool Shown(string name) {
-        return Find(name) != null && Find(name).activeInHierarchy;
     }
 
     /// <summary>The HUD's full shells.</summary>
     protected static int Shells() {
         return EngineHost.AllObjects.Count(g => g.name == "Patron(Clone)" && g.GetComponent<UISprite>().color == Color.white);
-    }
-
-    protected static long Best(string board) {
-        long best = -1;
-        Social.LoadScores(board, scores => best = scores.Length > 0 ? scores[0].value : -1);
-        return best;
-    }
-
-    protected static List<string> Completed() {
-        var ids = new List<string>();
-        Social.LoadAchievements(all => ids.AddRange(all.Where(a => a.completed).Select(a => a.id)));
-        return ids;
     }
 }
 

@@ -47,9 +47,7 @@ public class MenuRuleTests : GameTest {
         }
         PlayerPrefs.SetString("trophies", string.Join("|", levels.Split(' ').Select(l => l == "8" ? "trophy8" : "ACHIEVEMENT_ID_TROPHY_" + l)));
         Load(0);
-        string ids = "";
-        Social.LoadAchievements(all => ids = string.Join(" ", all.Where(a => a.completed).Select(a => a.id)));
-        Assert.Equal(reported, ids);
+        Assert.Equal(reported, string.Join(" ", Completed()));
         Assert.Equal("1.1", PlayerPrefs.GetString("dataversion"));
     }
 

@@ -76,5 +76,4 @@ public class UILocalize : MonoBehaviour {
 
     void Start() { mStarted = true; Localize(); }
     void OnEnable() { if (mStarted) Localize(); }
-    void OnLocalize() { Localize(); }
 }

@@ -13,8 +13,7 @@ namespace UnityEngine
 
         public static Object Clone(Object original)
         {
-            GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-            if (source == null) return (Object)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(original, null);
+            GameObject source = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<Object, Object>();
             GameObject copy = CloneTree(source, map);
             copy.name = source.name + "(Clone)";
@@ -25,7 +24,7 @@ namespace UnityEngine
             {
                 CopyFields((Component)pair.Key, (Component)pair.Value, map);
             }
-            if (copy.activeInHierarchy && !EngineHost.building) EngineHost.ActiveChanged(copy, true);
+            if (copy.activeInHierarchy) EngineHost.ActiveChanged(copy, true);
             return map[original];
         }
 

@@ -216,7 +216,7 @@ namespace UnityEngine
             if (go != null)
             {
                 if (go.activeInHierarchy) ActiveChanged(go, false);
-                foreach (GameObject g in AllBelow(go).ToList())
+                foreach (GameObject g in go.SelfAndDescendants(true).ToList())
                 {
                     foreach (MonoBehaviour mb in g.components.OfType<MonoBehaviour>().ToList())
                     {
@@ -243,15 +243,6 @@ namespace UnityEngine
             else if (component == null)
             {
                 obj.destroyed = true;
-            }
-        }
-
-        static IEnumerable<GameObject> AllBelow(GameObject g)
-        {
-            yield return g;
-            foreach (Transform child in g.transform.children.ToList())
-            {
-                foreach (GameObject d in AllBelow(child.gameObject)) yield return d;
             }
         }
 

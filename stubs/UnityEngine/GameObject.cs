@@ -100,12 +100,6 @@ namespace UnityEngine
 
         public static GameObject Find(string name)
         {
-            if (name.Contains("/"))
-            {
-                string[] parts = name.TrimStart('/').Split(new[] { '/' }, 2);
-                return EngineHost.objects.Where(g => g.transform.parent == null && g.name == parts[0] && g.activeInHierarchy)
-                    .Select(g => g.transform.Find(parts[1])).FirstOrDefault(t => t != null && t.gameObject.activeInHierarchy)?.gameObject;
-            }
             return EngineHost.objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
 
