@@ -119,6 +119,22 @@ public static class Commands {
         if (animator != null) {
             text.Append(", animation " + animator.CurrentStateName);
         }
+        Animation legacy = target.GetComponent<Animation>();
+        if (legacy != null && legacy.clip != null) {
+            text.Append(", animation " + legacy.clip.name + (legacy.isPlaying ? " playing" : " stopped"));
+        }
+        LineRenderer line = target.GetComponent<LineRenderer>();
+        if (line != null) {
+            text.Append(", line " + (line.enabled ? "drawn" : "not drawn") + " " + string.Join(" to ", line.positions));
+        }
+        Renderer renderer = target.GetComponent<Renderer>();
+        if (renderer != null && renderer.sharedMaterial != null) {
+            text.Append(", texture offset " + renderer.sharedMaterial.mainTextureOffset);
+        }
+        Projector projector = target.GetComponent<Projector>();
+        if (projector != null) {
+            text.Append(", projector far clip " + projector.farClipPlane.ToString("0.00", CultureInfo.InvariantCulture));
+        }
         return text.ToString();
     }
 }

@@ -47,16 +47,17 @@ public static partial class Scenes {
     }
 
     private static void LayoutFiend(GameObject world) {
-        Fiend(enemyContainer, 26f, 1f);
+        Fiend(enemyContainer, 32f, 1f);
         Area<Jumper>("Jumper", world, 10f, 0.2f, 1.5f, 0.4f);
         Transporter rope = Area<Transporter>("Rope", world, 14f, 1f, 1f, 2f);
         rope.destination = new Vector3(20f, 4f, 0f);
         rope.startMessage = "OnRopeTransportStart";
         rope.endMessage = "OnRopeTransportEnd";
         rope.animationCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+        // A running jump from the ledge's edge lands on the fragile platform; its underside bars the floor below.
         Wall("RopeLedge", world, 19f, 2f, 5f, 1f);
-        FragilePlatform fragile = Area<FragilePlatform>("FragilePlatform", world, 30f, 3.3f, 3f, 0.6f);
-        fragile.platform = Wall("FragilePlatformBody", world, 28.5f, 2f, 3f, 1f);
+        FragilePlatform fragile = Area<FragilePlatform>("FragilePlatform", world, 26.5f, 3.3f, 3f, 0.6f);
+        fragile.platform = Wall("FragilePlatformBody", world, 25f, 2f, 3f, 1f);
         fragile.OnDestroy = new UnityEngine.Events.UnityEvent();
         Wall("DisappearingFloor", world, 35f, 2f, 2f, 0.5f).AddComponent<DisappearingFloor>();
         // A root object: the player's shot messages the root of whatever non-enemy it hits.
@@ -91,6 +92,8 @@ public static partial class Scenes {
     /// </summary>
     private static void BuildBossFight() {
         GameObject world = LevelBase(-8f, 5f, 30f);
+        // The whole arena is in the activator's reach: the boss keeps walking and striking wherever the player goes.
+        activator.distance = 50f;
         Wall("LeftLedge", world, -10f, 0f, 6f, 4f);
         Wall("RightLedge", world, 24f, 0f, 6f, 4f);
         Area<Jumper>("LeftJumper", world, -2.5f, 0.2f, 1.5f, 0.4f);
@@ -208,6 +211,7 @@ public static partial class Scenes {
     private static GameObject stairsContainer;
     private static LazyFollowXY cameraFollow;
     private static PlayerBehaviour player;
+    private static EntityActivator activator;
 
     /// <summary>
     /// App controller copy, GUI, prefab controller, containers, camera, floor and walls, the player and the
@@ -228,7 +232,7 @@ public static partial class Scenes {
         if (withPlayer) {
             player = Player<PlayerBehaviour>("Player", playerX, playerY, "body/root/head", "body/root/hands");
             cameraFollow.target = player.transform;
-            Obj("EntityActivator").AddComponent<EntityActivator>();
+            activator = Obj("EntityActivator").AddComponent<EntityActivator>();
         }
         return world;
     }

@@ -20,6 +20,8 @@ public static class Program {
         EngineHost.SetPrefsFile(prefs);
         Scenes.Register();
         EngineHost.LoadScene(scene);
+        // The player shows the scene's first frame before any touch can reach it.
+        EngineHost.Step(1f / 60f);
         string line;
         while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null && Commands.Execute(line, Console.Out)) {
         }

@@ -70,6 +70,23 @@ public class EnemyJobTests : GameTest {
         Assert.Contains(EngineHost.AllObjects, g => g.name == "StepDustPs(Clone)" && g.activeSelf);
         RunUntil(() => State("Boss") == "base.attack", 9f);
         Assert.InRange(Time.time, 10f, 10.1f);
+
+        // The player drops to the floor and, with the boss far off, jumps from the pad back onto the ledge: the
+        // strikes go on.
+        GameObject player = Find("Player");
+        Do("press RightButton");
+        RunUntil(() => player.transform.position.y < 1.1f, 2f);
+        Do("release RightButton");
+        RunUntil(() => boss.transform.position.x > 18f, 9f);
+        Do("press LeftButton");
+        Do("press JumpButton");
+        Do("run 0.05");
+        Do("release JumpButton");
+        Do("run 1.2");
+        Do("release LeftButton");
+        Assert.Equal(5f, player.transform.position.y, 0);
+        RunUntil(() => State("Boss") == "base.attack", 10f);
+        Assert.InRange(Time.time, 20f, 20.1f);
         NoErrors();
     }
 

@@ -91,7 +91,7 @@ public class LevelJobTests : LevelTest {
         Assert.True(player.transform.position.x > 1f);
         Assert.Equal("base.run", player.GetComponent<Animator>().CurrentStateName);
         Tap("InteractButton");
-        Assert.True(Find("Closet").animation.isPlaying);
+        Assert.Contains("animation open playing", Do("show Closet"));
         RunTo(3f);
         Tap("JumpButton");
         Run(0.2f);
@@ -237,10 +237,17 @@ public class LevelJobTests : LevelTest {
     }
 
     [Fact]
-    public void FiendLevelObjectsSprayLaunchCarryBreakAndVanish() {
+    public void FiendLevelObjectsSprayLaunchCarryBreakAndVanishOnTheWayToTheExit() {
         Load(2);
         Find("EnemyContainer").SetActive(false);
         GameObject player = Find("Player");
+        // A shot at the crate sprays on its face.
+        Put("Player", 3f, 1f);
+        Run(0.5f);
+        Tap("FireButton");
+        Assert.True(Shown("SolidPs(Clone)"));
+        Assert.Equal(7f, Find("SolidPs(Clone)").transform.position.x, 1);
+
         Put("Player", 10f, 1f);
         Do("run 0.05");
         Tap("JumpButton");
@@ -248,33 +255,34 @@ public class LevelJobTests : LevelTest {
         Assert.True(player.transform.position.y > 4f);
         Run(1.5f);
 
-        Put("Player", 14f, 1f);
-        Do("run 0.05");
-        Assert.Equal("base.slide", player.GetComponent<Animator>().CurrentStateName);
-        Run(2.1f);
+        // From here on by play: the rope carries the player to the ledge, a running jump from its edge lands on
+        // the fragile platform, which holds five seconds and then breaks away.
+        Do("press RightButton");
+        RunUntil(() => player.GetComponent<Animator>().CurrentStateName == "base.slide", 2f);
+        RunUntil(() => player.GetComponent<Animator>().CurrentStateName != "base.slide", 3f);
         Assert.Equal(20f, player.transform.position.x, 0);
         Assert.Equal(4f, player.transform.position.y, 0);
-        Assert.NotEqual("base.slide", player.GetComponent<Animator>().CurrentStateName);
-
-        // The fragile platform holds the player five seconds, then breaks away.
-        Put("Player", 30f, 4.1f);
-        Run(4.8f);
+        RunTo(23.5f);
+        Tap("JumpButton");
+        Run(0.7f);
+        Do("release RightButton");
+        Run(0.1f);
         Assert.Equal(4f, player.transform.position.y, 0);
-        Run(0.5f);
-        Assert.Null(Find("FragilePlatformBody"));
-        Run(0.5f);
-        Assert.Equal(1f, player.transform.position.y, 0);
+        Assert.InRange(player.transform.position.x, 25f, 28f);
+        float landed = Time.time;
 
-        // The disappearing floor crumbles ten seconds after the start.
+        // Meanwhile the disappearing floor crumbles ten seconds after the start.
         RunUntil(() => Find("DisappearingFloor") == null);
         Assert.Equal(10f, Time.time, 0);
         Assert.True(Shown("BricksCrashPs(Clone)"));
 
-        // A shot at the crate sprays on its face.
-        Put("Player", 3f, 1f);
-        Tap("FireButton");
-        Assert.True(Shown("SolidPs(Clone)"));
-        Assert.Equal(7f, Find("SolidPs(Clone)").transform.position.x, 1);
+        RunUntil(() => Find("FragilePlatformBody") == null);
+        Assert.InRange(Time.time - landed, 4.5f, 5f);
+        Run(0.5f);
+        Assert.Equal(1f, player.transform.position.y, 0);
+        Do("press RightButton");
+        RunUntil(() => Shown("WinContainer"));
+        Assert.InRange(player.transform.position.x, 40f, 42f);
         NoErrors();
     }
 
@@ -294,7 +302,7 @@ public class LevelJobTests : LevelTest {
         Assert.True(muzzle.enabled);
         Assert.Equal("muzzle_1", muzzle.sprite.name);
         LineRenderer tracer = Find("Gun").GetComponent<LineRenderer>();
-        Assert.False(tracer.enabled);
+        Assert.Contains("line not drawn " + tracer.positions[0] + " to " + tracer.positions[1], Do("show Gun"));
         Assert.Equal(49f, tracer.positions[1].x - tracer.positions[0].x, 1);
         GameObject smoke = Find("ShotSmokePs(Clone)");
         Assert.True(smoke.activeInHierarchy);
@@ -309,10 +317,12 @@ public class LevelJobTests : LevelTest {
 
         // The bear layout's waterfall scrolls and its blood splatter keeps one variant, fades in and out, then goes.
         Load(3);
-        Assert.Single(EngineHost.AllObjects, g => g.name == "Splatter1" || g.name == "Splatter2");
+        GameObject splatter = Assert.Single(EngineHost.AllObjects, g => g.name == "Splatter1" || g.name == "Splatter2");
         Assert.Equal(9.821409f, Find("BloodSplatter").transform.position.z, 3);
-        Run(1f);
-        Assert.Equal(0.5f, Find("Waterfall").renderer.material.mainTextureOffset.y, 1);
+        Run(0.5f);
+        Assert.Contains("projector far clip 0.52", Do("show " + splatter.name));
+        Run(0.5f);
+        Assert.Contains("texture offset (0.0, 0.5)", Do("show Waterfall"));
         Run(1.2f);
         Assert.Null(Find("BloodSplatter"));
         NoErrors();
