@@ -36,7 +36,7 @@ public static partial class Scenes {
         bonus.points = 100;
         bonus.effectsObject = Obj("TreasureEffects", treasure);
         Tween(bonus.effectsObject, treasure, "OnEffectFinish", 0.5f).enabled = false;
-        Area<Trap>("Spikes", world, 30f, 0.25f, 1.2f, 0.5f).deathType = DeathType.Spikes;
+        Area<Trap>("Spikes", world, 30f, 0.25f, 0.8f, 0.5f).deathType = DeathType.Spikes;
         Closet closet = Area<Closet>("Closet", world, 2f, 1f, 1.5f, 2f);
         closet.tag = InteractiveObject.INTERACTIVE_OBJECT_TAG;
         closet.gameObject.AddComponent<Animation>().clip = new AnimationClip { name = "open", length = 0.5f };
@@ -73,7 +73,7 @@ public static partial class Scenes {
         Bear(enemyContainer, 32f, 1f);
         Slimer<SlimerEnemyBehaviour>("Slimer", enemyContainer, 15f, 1f);
         Wall("Ceiling", world, -10f, 5f, 55f, 1f);
-        MovingTrap lava = Area<MovingTrap>("Lava", world, 37f, 0.25f, 1.2f, 0.5f);
+        MovingTrap lava = Area<MovingTrap>("Lava", world, 37f, 0.25f, 0.8f, 0.5f);
         lava.deathType = DeathType.Lava;
         lava.moveVector = new Vector3(0.1f, 0f, 0f);
         GameObject waterfall = Obj("Waterfall", world, 25f, 3f, 2f);

@@ -219,6 +219,15 @@ public class LevelJobTests : LevelTest {
         Run(2.1f);
         Assert.Equal(phrases[1], Text("SpeechBubble"));
 
+        // A running jump clears the spikes; landing in them kills.
+        Put("Player", 27f, 1f);
+        Do("press RightButton");
+        RunTo(28.4f);
+        Tap("JumpButton");
+        Run(0.7f);
+        Do("release RightButton");
+        Assert.False(Shown("DeathContainer"));
+        Assert.True(Find("Player").transform.position.x > 31f);
         Put("Player", 30f, 1f);
         Do("run 0.05");
         Assert.True(Shown("DeathContainer"));
