@@ -79,9 +79,7 @@ public class EnemyJobTests : GameTest {
         Do("release RightButton");
         RunUntil(() => boss.transform.position.x > 18f, 9f);
         Do("press LeftButton");
-        Do("press JumpButton");
-        Do("run 0.05");
-        Do("release JumpButton");
+        Tap("JumpButton");
         Do("run 1.2");
         Do("release LeftButton");
         Assert.Equal(5f, player.transform.position.y, 0);

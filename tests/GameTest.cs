@@ -39,6 +39,13 @@ public abstract class GameTest : IDisposable {
         return output.ToString();
     }
 
+    /// <summary>A short tap on a HUD button.</summary>
+    protected void Tap(string button) {
+        Do("press " + button);
+        Do("run 0.05");
+        Do("release " + button);
+    }
+
     /// <summary>The object NAME as the host's `show` finds it.</summary>
     protected static GameObject Find(string name) {
         return Commands.Lookup(name);

@@ -17,14 +17,17 @@ public abstract class LevelTest : GameTest {
         EngineHost.Run(seconds);
     }
 
-    protected void Tap(string button) {
-        Do("press " + button);
-        Do("run 0.05");
-        Do("release " + button);
-    }
-
     protected static void RunTo(float x) {
         RunUntil(() => Find("Player").transform.position.x >= x);
+    }
+
+    /// <summary>A running jump to the right, taking off at x, with the button held until the landing.</summary>
+    protected void RunningJump(float x) {
+        Do("press RightButton");
+        RunTo(x);
+        Tap("JumpButton");
+        Run(0.7f);
+        Do("release RightButton");
     }
 
     /// <summary>The HUD's full shells.</summary>
@@ -221,11 +224,7 @@ public class LevelJobTests : LevelTest {
 
         // A running jump clears the spikes; landing in them kills.
         Put("Player", 27f, 1f);
-        Do("press RightButton");
-        RunTo(28.4f);
-        Tap("JumpButton");
-        Run(0.7f);
-        Do("release RightButton");
+        RunningJump(28.4f);
         Assert.False(Shown("DeathContainer"));
         Assert.True(Find("Player").transform.position.x > 31f);
         Put("Player", 30f, 1f);
@@ -271,10 +270,7 @@ public class LevelJobTests : LevelTest {
         RunUntil(() => player.GetComponent<Animator>().CurrentStateName != "base.slide", 3f);
         Assert.Equal(20f, player.transform.position.x, 0);
         Assert.Equal(4f, player.transform.position.y, 0);
-        RunTo(23.5f);
-        Tap("JumpButton");
-        Run(0.7f);
-        Do("release RightButton");
+        RunningJump(23.5f);
         Run(0.1f);
         Assert.Equal(4f, player.transform.position.y, 0);
         Assert.InRange(player.transform.position.x, 25f, 28f);
