@@ -67,9 +67,10 @@ public class ActorBehaviour : BaseEntityBehaviour, IPhysObject
         {
             Debug.Log(name + " harmed, harm:" + harmDto.Harm);
         }
+        bool wasAlive = !IsDead();
         healthPoints -= harmDto.Harm;
-        // Every hit at zero health or below calls Kill again; nothing here stops repeated deaths.
-        if (healthPoints <= 0)
+        // Only the hit that takes health to zero or below kills; later hits on the dead actor do not.
+        if (wasAlive && healthPoints <= 0)
         {
             if (Debug.isDebugBuild)
             {

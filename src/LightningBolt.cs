@@ -46,8 +46,8 @@ public class LightningBolt : MonoBehaviour {
 	/// targetObject set, or it fails on the first frame.
 	/// </summary>
 	private IEnumerator LineAnimationRoutine() {
-		lineRenderer.SetPosition(0, transform.position);
 		while(true) {
+			lineRenderer.SetPosition(0, transform.position);
 			for (int i = 1; i < SEGMENTS; i++) {
 				Vector3 pos = Vector3.Lerp(transform.position, targetObject.transform.position, i / (float)SEGMENTS);
 				// Jitter is only on x and y, up to ±segmentDeviation; the end points stay fixed.

@@ -33,8 +33,8 @@ public class LightningEmitter : MonoBehaviour {
         Debug.DrawLine(transform.position, transform.position + right * 20f, Color.red, 100f);
         for (int i = 0; i < count; i++) {
             // Spreads count bolts evenly from left to right; example count 3 gives t = 0, 0.5, 1.
-            // A count of 1 divides by zero, giving a NaN direction.
-            CreateLightning(Vector3.Lerp(left, right, (float)i / (count - 1)));
+            // A single bolt goes straight along direction.
+            CreateLightning(Vector3.Lerp(left, right, count > 1 ? (float)i / (count - 1) : 0.5f));
         }
     }
 

@@ -181,6 +181,9 @@ public class SlimerBehaviour : StatefulActorBehaviour {
     if(isFlying){
       // полет
       SwitchAnimationState("toJump");
+      // A jump planned in the air is dropped; one the brain plans on landing runs on the next
+      // ground move.
+      planedJump = false;
       currentMoveVector = lastFlyVector;
       SetRotation(GetZAngleByDirection(currentMoveVector));
       if(toUp){
@@ -202,8 +205,6 @@ public class SlimerBehaviour : StatefulActorBehaviour {
           SwitchNormalGravity();
         }
       }
-      // A jump planned in the air is dropped rather than run on landing.
-      planedJump = false;
     } else {
       //бег
       if(IsNotMoving()){

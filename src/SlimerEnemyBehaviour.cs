@@ -49,10 +49,12 @@ public class SlimerEnemyBehaviour : SlimerBehaviour, IEnemyBehaviour, IPhysObjec
             case SlimerEnemyState.Stand:
                 // The wait counts down only in Stand; reaching zero clamps it and tells the brain
                 // exactly once.
-                standTime -= Time.deltaTime;
-                if (standTime <= 0f) {
-                    standTime = 0f;
-                    Brain.OnWaitingEnded();
+                if (standTime > 0f) {
+                    standTime -= Time.deltaTime;
+                    if (standTime <= 0f) {
+                        standTime = 0f;
+                        Brain.OnWaitingEnded();
+                    }
                 }
                 break;
         }
@@ -94,7 +96,7 @@ public class SlimerEnemyBehaviour : SlimerBehaviour, IEnemyBehaviour, IPhysObjec
         Brain.OnPointReached();
     }
 
-    protected virtual void OnFly() {
+    protected override void OnFly() {
         base.OnFly();
         state = SlimerEnemyState.Fly;
     }

@@ -18,10 +18,10 @@ public class Transporter : BaseEntityBehaviour {
     public override void Progress() {
         base.Progress();
         if (transportingObject != null) {
-            // Position is set before progress advances, so the last frame uses progress just under
-            // 1 and the curve end value is never applied.
-            transportingObject.transform.position = Vector3.Lerp(startPoint, destination, animationCurve.Evaluate(progress));
+            // Progress advances before the position is set, so the last frame applies the curve's
+            // end value.
             progress += Time.deltaTime / time;
+            transportingObject.transform.position = Vector3.Lerp(startPoint, destination, animationCurve.Evaluate(progress));
             if (progress >= 1f) {
                 transportingObject.SendMessage(endMessage);
                 transportingObject = null;

@@ -190,6 +190,7 @@ public class BrainRuleTests : GameTest {
 
     [Theory]
     [InlineData(1, "Zombie")]
+    [InlineData(3, "Slimer")]
     public void EnemyTellsItsBrainOnceThatAWaitIsOver(int scene, string name) {
         Load(scene);
         GameObject go = Find(name);

@@ -40,16 +40,33 @@ public class EnemyJobTests : GameTest {
         slimer.Brain = brain;
         EngineHost.Run(1.5f);
         Assert.Equal(0.4f, slimer.transform.position.y, 2);
+        // A wait cut short by a jump does not run out in the air.
+        slimer.PlanWait(0.1f);
         slimer.PlanJumpRight();
+        brain.Calls.Clear();
         EngineHost.Run(0.5f);
         Assert.Equal(4.6f, slimer.transform.position.y, 2);
         Assert.Equal(180f, slimer.transform.eulerAngles.z, 2);
-        Assert.Contains("point", brain.Calls);
+        Assert.Equal("point", brain.Calls.First());
         slimer.PlanJumpLeft();
         EngineHost.Run(0.5f);
         Assert.Equal(0.4f, slimer.transform.position.y, 2);
         Assert.Equal(0f, slimer.transform.eulerAngles.z, 2);
         NoErrors();
+    }
+
+    /// <summary>Whatever its own brain picks, a jump on landing too, the slimer goes on acting.</summary>
+    [Fact]
+    public void SlimerGoesOnActingOnItsOwnBrain() {
+        UnityEngine.Random.seed = 1;
+        Load(3);
+        Find("Player").SetActive(false);
+        Find("Lava").SetActive(false);
+        for (int window = 0; window < 5; window++) {
+            var states = new HashSet<string>();
+            RunUntil(() => { states.Add(State("Slimer")); return false; }, 4f);
+            Assert.Contains(states, state => state != "base.idle");
+        }
     }
 
     [Fact]
@@ -109,6 +126,13 @@ public class EnemyJobTests : GameTest {
         Assert.Contains(EngineHost.AllObjects, g => g.name == "MeatDecayPs(Clone)" && g.activeSelf);
         EngineHost.Run(3f);
         Assert.Equal(3, zombies());
+        // Two hits in one frame kill once.
+        GameObject zombie = Find("Zombie(Clone)");
+        string twice = Show(() => {
+            zombie.SendMessage("DoHarm", new HarmDTO(100f, DeathType.RifleShot));
+            zombie.SendMessage("DoHarm", new HarmDTO(100f, DeathType.RifleShot));
+        });
+        Assert.Single(System.Text.RegularExpressions.Regex.Matches(twice, "Killed Zombie"));
         NoErrors();
     }
 

@@ -114,6 +114,11 @@ public class MenuJobTests : GameTest {
         app.CurrentLanguage = "Chinese";
         Assert.Equal("chn", Find("LanguageFlag").GetComponent<UISprite>().spriteName);
         Assert.Same(app.chineseFont, app.commonFont.replacement);
+        // The flag of a menu that is gone no longer follows the language.
+        UISprite flag = Find("LanguageFlag").GetComponent<UISprite>();
+        Load(1);
+        app.CurrentLanguage = "English";
+        Assert.Equal("chn", flag.spriteName);
         NoErrors();
     }
 
