@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J12 enemies, J15 boss fight, J18 level building tools, J19 end menus and J20 test rigs.
+/// Enemies, the boss fight, level building tools, end menus and test rigs.
 /// </summary>
 public class EnemyJobTests : GameTest {
 
@@ -181,7 +181,7 @@ public class EnemyJobTests : GameTest {
         Assert.Contains("trophy8", ApplicationController.GetInstance().GetGainedTrophyList());
         Assert.Contains("<achievement-id-win-machine-boss>", Completed());
         Assert.True(Shown("LastLevelPane") && Shown("Titles"));
-        // J19: the titles roll up in unscaled time; a click skips them.
+        // The titles roll up in unscaled time; a click skips them.
         Transform titles = GameObject.Find("TitlesContainer").transform;
         GameObject text = GameObject.Find("TitlesText");
         float y = titles.localPosition.y;

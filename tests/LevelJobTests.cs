@@ -37,7 +37,7 @@ public abstract class LevelTest : GameTest {
 }
 
 /// <summary>
-/// J10, J11, J13, J14, J16, J17: the level scenes played through the HUD.
+/// The level scenes played through the HUD.
 /// </summary>
 public class LevelJobTests : LevelTest {
 

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J1-J9: the menu scene and the settings and services it reaches.
+/// The menu scene and the settings and services it reaches.
 /// </summary>
 public class MenuJobTests : GameTest {
 
