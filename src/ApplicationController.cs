@@ -339,11 +339,11 @@ public class ApplicationController : MonoBehaviour
     public void UpdateTrophyAchievementsProgress()
     {
         // Five or more trophies complete the first achievement; the second needs exactly seven.
-        if (GetGainedTrophyList().Count >= 5)
+        if (GetGainedTrophyList().Count >= GameSocialConstants.ACHIEVEMENT_TROPHY_COUNT_SHORT)
         {
             GameSingletons.GetSocialApi().SetAchievementProgress("ACHIEVEMENT_ID_FIVE_TROPHIES", 100);
         }
-        if (GetGainedTrophyList().Count == 7)
+        if (GetGainedTrophyList().Count == GameSocialConstants.ACHIEVEMENT_TROPHY_COUNT_FULL)
         {
             GameSingletons.GetSocialApi().SetAchievementProgress("ACHIEVEMENT_ID_ALL_TROPHIES", 100);
         }

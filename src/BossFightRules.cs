@@ -125,7 +125,7 @@ public class BossFightRules : MonoBehaviour {
     private void OnGameEnded() {
         GoogleAnalytics.instance.LogEvent("Killed", string.Format("Killed Boss On Level {0}", Application.loadedLevel));
         GameSingletons.GetSocialApi().SetAchievementProgress("<achievement-id-win-machine-boss>", 100.0);
-        ApplicationController.GetInstance().AddGainedTrophy("trophy8");
+        ApplicationController.GetInstance().AddGainedTrophy(GameSocialConstants.FINAL_LEVEL_TROPHY);
         GameController.getInstance().PauseOnWin();
     }
 

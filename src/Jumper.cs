@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class Jumper : BaseEntityBehaviour {
-    public float multiplicator = 2f;
+    public float multiplicator = GameConstants.ACTOR_JUMP_MUL_JUMPER;
 
     /// <summary>
     /// The jump multiplier is set on contact and reset to 1 when contact ends.
@@ -13,6 +13,6 @@ public class Jumper : BaseEntityBehaviour {
 
     public override void OnCollisionEnded(Collider collider) {
         base.OnCollisionEnded(collider);
-        collider.gameObject.SendMessage("SetJumpMul", 1f);
+        collider.gameObject.SendMessage("SetJumpMul", GameConstants.ACTOR_JUMP_MUL_NORMAL);
     }
 }

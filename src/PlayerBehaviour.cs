@@ -97,7 +97,7 @@ public class PlayerBehaviour : WalkerBehaviour {
     guiController = GameSingletons.GetGUIController().gameObject;
 
     // Five shells is the full load; MakeActions treats any other count as "needs reloading".
-    bulletCount = 5;
+    bulletCount = GameConstants.MAX_AMMO;
     reloadWaitTimer = MAX_WAIT_TIMER;
 
     ResetIdle();
@@ -248,7 +248,7 @@ public class PlayerBehaviour : WalkerBehaviour {
       }
 
       bool isNotMoving = (vert == 0 && hor == 0);
-      bool isNotLoaded = bulletCount != 5;
+      bool isNotLoaded = bulletCount != GameConstants.MAX_AMMO;
 
       // Reloading starts only with no input, fewer than five shells, and the player idle or
       // already in the reload action.

@@ -13,14 +13,14 @@ public class RisingNumber : BaseEntityBehaviour {
   }
 
   private void ResetLifetime(){
-    lifetime = 2.0f;
+    lifetime = GameConstants.RISING_NUM_LIFETIME;
   }
 
   public override void Progress () {
     lifetime -= Time.deltaTime;
     // Rises 0.2 units per second and is removed after the 2-second lifetime, about 0.4 units in
     // total.
-    transform.position = transform.position + (new Vector3(0.0f, 0.2f * Time.deltaTime, 0.0f));
+    transform.position = transform.position + (new Vector3(0.0f, GameConstants.RISING_NUM_SPEED * Time.deltaTime, 0.0f));
     if(lifetime <= 0){
       DestroyOrMoveToPool();
     }

@@ -29,7 +29,7 @@ public class SlimerEnemyBehaviour : SlimerBehaviour, IEnemyBehaviour, IPhysObjec
     /// </summary>
     public override void OnCollision(Collider collider, Collision collision = null) {
         base.OnCollision(collider);
-        collider.gameObject.SendMessage("DoHarm", new HarmDTO(100f, DeathType.Slimer), SendMessageOptions.DontRequireReceiver);
+        collider.gameObject.SendMessage("DoHarm", new HarmDTO(GameConstants.SLIMER_HARM, DeathType.Slimer), SendMessageOptions.DontRequireReceiver);
     }
 
     protected override void MakeActions() {
@@ -38,7 +38,7 @@ public class SlimerEnemyBehaviour : SlimerBehaviour, IEnemyBehaviour, IPhysObjec
         // 1.0 horizontally, independent of the current state.
         if (Math.Abs(target.transform.position.y - gameObject.transform.position.y) <= ATTACK_DISTANCE_Y) {
             if (Math.Abs(target.transform.position.x - gameObject.transform.position.x) <= ATTACK_DISTANCE_X) {
-                target.SendMessage("DoHarm", new HarmDTO(100f, DeathType.Slimer));
+                target.SendMessage("DoHarm", new HarmDTO(GameConstants.SLIMER_HARM, DeathType.Slimer));
             }
         }
         switch (state)

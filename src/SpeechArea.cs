@@ -40,7 +40,7 @@ public class SpeechArea : InteractiveObject {
         string[] selectedSpeech = Localization.instance.Get(speeches[speechIndex]).Split('/');
         foreach (string speech in selectedSpeech) {
             speechTalker.SendMessage("Say", speech);
-            yield return new WaitForSeconds(2.1f);
+            yield return new WaitForSeconds(GameConstants.SPEECH_BUBBLE_MULTILINE_INTERVAL);
         }
         playingNow.Remove(speechTalker);
         // Restarts the wait only if the talker is still in the zone.

@@ -298,7 +298,7 @@ public class WalkerBehaviour : StatefulActorBehaviour {
 	}
 	
 	private float jumpTimeout = 0.1f;
-	public float jumpMul = 1f;
+	public float jumpMul = GameConstants.ACTOR_JUMP_MUL_NORMAL;
 	
 	public void SetJumpMul (float mul) {
 		this.jumpMul = mul;

@@ -16,7 +16,7 @@ public class ZombieBehaviour : WalkerEnemyBehaviour {
     public new void OnAttackDone() {
         // The strike lands only if the player is still within 2 units when the attack ends.
         if (DistanceToTarget() <= TARGET_HARM_DISTANCE) {
-            target.SendMessage("DoHarm", new HarmDTO(100f, DeathType.ZombieMelee));
+            target.SendMessage("DoHarm", new HarmDTO(GameConstants.ZOMBIE_HARM, DeathType.ZombieMelee));
         }
     }
 
