@@ -2,8 +2,8 @@ using UnityEngine;
 
 public class BossBehaviour : WalkerEnemyBehaviour
 {
-    private const float FIREBALL_CREATOR_DISTANCE = 2f;
-    private const float FIREBALL_CAST_Y_OFFSET = -0.35f;
+    private const float LIGHTNING_CREATOR_DISTANCE = 2f;
+    private const float LIGHTNING_CAST_Y_OFFSET = -0.35f;
     private const float MAX_LIGHTNING_DIRECTION_DEVIATION_DEG = 3f;
     private const float CAMERA_SHAKE_TIME = 0.3f;
     
@@ -12,7 +12,7 @@ public class BossBehaviour : WalkerEnemyBehaviour
 
     public GameObject head;
 
-    Vector3 offsetVector = new Vector3(0f, FIREBALL_CAST_Y_OFFSET, 0f);
+    Vector3 offsetVector = new Vector3(0f, LIGHTNING_CAST_Y_OFFSET, 0f);
 
     public LazyFollowXY shakeCamera;
 
@@ -95,7 +95,7 @@ public class BossBehaviour : WalkerEnemyBehaviour
         }
         GameObject lightningObject = GameSingletons.GetPrefabController().InstantiateLightning();
         // Spawned 2 units ahead and 0.35 lower than the boss's position.
-        lightningObject.transform.position = (Position + offsetVector) + (Direction * FIREBALL_CREATOR_DISTANCE);
+        lightningObject.transform.position = (Position + offsetVector) + (Direction * LIGHTNING_CREATOR_DISTANCE);
         lightningObject.transform.forward = AddVectorAngleFault(castDirection, MAX_LIGHTNING_DIRECTION_DEVIATION_DEG);
     }
 

@@ -84,7 +84,7 @@ public class BossFightRules : MonoBehaviour {
         // after it never run and showStarted stays true, blocking further strikes.
         HarmBoss();
         // Resets switches through the fields so the setters do not re-trigger a strike.
-        ActivateElectricityButtons();
+        ResetElectricityButtons();
         yield return new WaitForSeconds(1.0f);
         CameraSwitchToClose();
         showStarted = false;
@@ -180,7 +180,7 @@ public class BossFightRules : MonoBehaviour {
         }
     }
 
-    private void ActivateElectricityButtons() {
+    private void ResetElectricityButtons() {
         leftSwitchOn = false;
         rightSwitchOn = false;
         leftElectricityButton.ButtonEnabled = false;

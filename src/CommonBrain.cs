@@ -28,8 +28,8 @@ public abstract class CommonBrain : IBrain
     public void WaitForSomeTime(float maxWaitTime)
     {
         // Actual wait is random between zero and maxWaitTime.
-        float maxTime = maxWaitTime * Random.value;
-        Enemy.PlanWait(maxTime);
+        float waitTime = maxWaitTime * Random.value;
+        Enemy.PlanWait(waitTime);
     }
 
     protected void GoToNewPoint()

@@ -20,8 +20,8 @@ public class EntityActivator : MonoBehaviour {
 			PlayerBehaviour player = GameObject.FindObjectOfType<PlayerBehaviour>();
 			target = player.gameObject;
 		}
-		foreach (var wlm in GameObject.FindObjectsOfType<WalkerEnemyBehaviour>()) {
-            entityList.Add (wlm.gameObject);
+		foreach (var walker in GameObject.FindObjectsOfType<WalkerEnemyBehaviour>()) {
+            entityList.Add (walker.gameObject);
 		}
 	}
 	

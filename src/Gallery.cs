@@ -54,12 +54,12 @@ public class Gallery : MonoBehaviour {
 	public void SaveAndOpenCurrentImage() {
 		Texture2D tex = images[currentId];
 		GoogleAnalytics.instance.LogEvent("Social", "Saved \"" + tex.name + "\" texture");
-		string path = "jar:file://" + Application.dataPath+ "!/assets/" + tex.name + ".png";
-		StartCoroutine(SaveWWWToTemp(path, Application.temporaryCachePath + "/" + tex.name + ".png"));
+		string url = "jar:file://" + Application.dataPath+ "!/assets/" + tex.name + ".png";
+		StartCoroutine(SaveWWWToTemp(url, Application.temporaryCachePath + "/" + tex.name + ".png"));
 	}
 	
-	private System.Collections.IEnumerator SaveWWWToTemp(string filename, string path) {
-         WWW www = new WWW(filename);
+	private System.Collections.IEnumerator SaveWWWToTemp(string url, string path) {
+         WWW www = new WWW(url);
          yield return www;
 		
 		File.WriteAllBytes(path, www.bytes);

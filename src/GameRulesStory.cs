@@ -108,8 +108,8 @@ internal class GameRulesStory : GameRulesCommon, GameController.IGameEventListen
             PlayerPrefs.SetString(ENDTIME_KEY, DateTime.Now.Ticks.ToString());
             string STARTTIME_KEY = String.Format("{0}{1}", "passingstart", Application.loadedLevel);
             if (PlayerPrefs.HasKey(STARTTIME_KEY)) {
-                long time = DateTime.Now.Ticks - Int64.Parse(PlayerPrefs.GetString(STARTTIME_KEY));
-                GoogleAnalytics.instance.LogTimeEvent(string.Format("Level {0} Passing Time", Application.loadedLevel), new TimeSpan(time));
+                long passingTime = DateTime.Now.Ticks - Int64.Parse(PlayerPrefs.GetString(STARTTIME_KEY));
+                GoogleAnalytics.instance.LogTimeEvent(string.Format("Level {0} Passing Time", Application.loadedLevel), new TimeSpan(passingTime));
                 // Scene 8 also logs the total time since level 1 was first started.
                 if (Application.loadedLevel == 8) {
                     string FIRSTTIME_KEY = String.Format("{0}{1}", "passingstart", 1);

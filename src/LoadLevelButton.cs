@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class LoadLevelButton : MonoBehaviour {
-	private const string REAL_TITLE_ID = "level_unknown";
+	private const string UNKNOWN_TITLE_ID = "level_unknown";
 	
 	public int levelIndex;
 	public bool clickable;
@@ -11,7 +11,7 @@ public class LoadLevelButton : MonoBehaviour {
 	
 	public MenuController menuController;
 	
-	private string realTitleId = REAL_TITLE_ID;
+	private string realTitleId = UNKNOWN_TITLE_ID;
 
 	void Start() {
 		RefreshButtonState();
@@ -43,9 +43,9 @@ public class LoadLevelButton : MonoBehaviour {
 	/// </summary>
 	private void HideLevelTitle() {
 		UILocalize localize = levelTitle.GetComponent<UILocalize>();
-		if (localize.key != REAL_TITLE_ID) {
+		if (localize.key != UNKNOWN_TITLE_ID) {
 			realTitleId = localize.key;
-			localize.key = REAL_TITLE_ID;
+			localize.key = UNKNOWN_TITLE_ID;
 			localize.Localize();
 		}
 	}
@@ -55,7 +55,7 @@ public class LoadLevelButton : MonoBehaviour {
 	/// </summary>
 	private void ShowLevelTitle() {
 		UILocalize localize = levelTitle.GetComponent<UILocalize>();
-		if (realTitleId != REAL_TITLE_ID) {
+		if (realTitleId != UNKNOWN_TITLE_ID) {
 			localize.key = realTitleId;
 			localize.Localize();
 		}

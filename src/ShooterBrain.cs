@@ -15,8 +15,8 @@ public class ShooterBrain : IBrain
 
     public void WaitForSomeTime(float maxTime)
     {
-        float maxTime2 = maxTime * Random.value;
-        Enemy.PlanWait(maxTime2);
+        float waitTime = maxTime * Random.value;
+        Enemy.PlanWait(waitTime);
     }
 
     void GoToNewPoint()

@@ -60,15 +60,15 @@ public class StairsConstructor : MonoBehaviour {
 	/// <summary>
 	/// Sets the size of the mesh
 	/// </summary>
-	/// <param name='sC'>
+	/// <param name='count'>
 	/// Count of the stairs
 	/// </param>
-	private void SetMeshSize(int sC){
+	private void SetMeshSize(int count){
 		// Must run before the mesh is replaced, because it reads the old renderer bounds.
 		UpdateResizePos();
 		
 		float wm = STAIR_WIDTH / 2;
-		float hm = sC*STAIR_HEIGHT/2;
+		float hm = count*STAIR_HEIGHT/2;
 		
 		// пересоздаем меш спрайта
 		Mesh spriteMesh = new Mesh();
@@ -144,9 +144,9 @@ public class StairsConstructor : MonoBehaviour {
 	/// <summary>
 	/// Sets the size of the collider
 	/// </summary>
-	private void SetColliderSize(int sC){
+	private void SetColliderSize(int count){
 		// The collider is 0.4 wider than a step and half a unit taller than all steps together.
-		GetComponent<BoxCollider>().size = new Vector3(STAIR_WIDTH + 0.4f, sC * STAIR_HEIGHT + VERTICAL_DOUBLE_PADDING, STAIR_DEPTH);
+		GetComponent<BoxCollider>().size = new Vector3(STAIR_WIDTH + 0.4f, count * STAIR_HEIGHT + VERTICAL_DOUBLE_PADDING, STAIR_DEPTH);
 	}
 	
 	/// <summary>
