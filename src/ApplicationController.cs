@@ -86,9 +86,9 @@ public class ApplicationController : MonoBehaviour
         }
 
 		// Trigger set volume
-		MusicVolume = MusicVolume;
 		// MusicVolume must come after musicController is set up above, since its setter calls into
 		// it.
+		MusicVolume = MusicVolume;
 		SoundsVolume = SoundsVolume;
 
         if(analytics == null)
@@ -274,7 +274,7 @@ public class ApplicationController : MonoBehaviour
         }
         set
         {
-            (AudioListener.volume) = value;
+            AudioListener.volume = value;
             PlayerPrefs.SetFloat("soundsvolume", value);
             if(SoundVolumeChangeEvent != null)
             {

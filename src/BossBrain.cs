@@ -73,11 +73,11 @@ public class BossBrain : CommonBrain
         if (followingLeft)
         {
             // Kept 3 units in from each limit so the point stays inside the arena.
-            notFollowDestinationPoint = (Vector2)Enemy.LeftUpLimit + (Vector2.right * SIDE_OFFSET);
+            notFollowDestinationPoint = Enemy.LeftUpLimit + (Vector2.right * SIDE_OFFSET);
         }
         else
         {
-            notFollowDestinationPoint = (Vector2)Enemy.RightBottomLimit - (Vector2.right * SIDE_OFFSET);
+            notFollowDestinationPoint = Enemy.RightBottomLimit - (Vector2.right * SIDE_OFFSET);
         }
         Enemy.PlanMoveToPoint(notFollowDestinationPoint);
         

@@ -47,11 +47,11 @@ public abstract class CommonBrain : IBrain
             // limit 0, a last target right of 5 gives a new x in 0..5.
             if (lastTarX > Enemy.Position.x)
             {
-                newTargetX = Enemy.LeftUpLimit.x + (Enemy.Position.x - (float)Enemy.LeftUpLimit.x) * Random.value;
+                newTargetX = Enemy.LeftUpLimit.x + (Enemy.Position.x - Enemy.LeftUpLimit.x) * Random.value;
             }
             else
             {
-                newTargetX = Enemy.Position.x + (Enemy.RightBottomLimit.x - (float)Enemy.Position.x) * Random.value;
+                newTargetX = Enemy.Position.x + (Enemy.RightBottomLimit.x - Enemy.Position.x) * Random.value;
             }
         }
         else

@@ -58,7 +58,7 @@ public class Gallery : MonoBehaviour {
 		StartCoroutine(SaveWWWToTemp(url, Application.temporaryCachePath + "/" + tex.name + ".png"));
 	}
 	
-	private System.Collections.IEnumerator SaveWWWToTemp(string url, string path) {
+	private IEnumerator SaveWWWToTemp(string url, string path) {
          WWW www = new WWW(url);
          yield return www;
 		

@@ -134,7 +134,7 @@ public class StairsConstructor : MonoBehaviour {
 			foreach (Transform childStair in transform){
 				// Steps are stacked from the mesh bottom, each one STAIR_HEIGHT above the
 				// previous.
-				childStair.position = new Vector3(transform.gameObject.transform.position.x, renderer.bounds.min.y + levelCount*STAIR_HEIGHT, transform.gameObject.transform.position.z);
+				childStair.position = new Vector3(transform.position.x, renderer.bounds.min.y + levelCount*STAIR_HEIGHT, transform.position.z);
 				levelCount++;
 			}
 			currentStairsCount = stairsCount;

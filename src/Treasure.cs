@@ -9,7 +9,7 @@ public class Treasure : BaseEntityBehaviour  {
   public override void Init () {
     // Every UITweener on the effects object is collected once here, so tweeners added later are
     // not played.
-    effects = effectsObject.GetComponents<UITweener>() as UITweener[];
+    effects = effectsObject.GetComponents<UITweener>();
   }
 
   public override void OnCollision(Collider collider, Collision collision = null){
