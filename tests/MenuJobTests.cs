@@ -112,10 +112,10 @@ public class MenuJobTests : GameTest {
         ApplicationController app = ApplicationController.instance;
         Assert.Null(app.commonFont.replacement);
         app.CurrentLanguage = "Chinese";
-        Assert.Equal("chn", Find("LanguageFlag").GetComponent<UISprite>().spriteName);
+        UISprite flag = Find("LanguageFlag").GetComponent<UISprite>();
+        Assert.Equal("chn", flag.spriteName);
         Assert.Same(app.chineseFont, app.commonFont.replacement);
         // The flag of a menu that is gone no longer follows the language.
-        UISprite flag = Find("LanguageFlag").GetComponent<UISprite>();
         Load(1);
         app.CurrentLanguage = "English";
         Assert.Equal("chn", flag.spriteName);
